@@ -1,0 +1,6 @@
+/// <summary>
+/// Intentionally empty; no members, so instances carry no state.
+/// </summary>
+public class Placeholder
+{
+}

@@ -1,0 +1,220 @@
+using System;
+using System.CodeDom.Compiler;
+using System.Diagnostics;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Markup;
+using DicBLL.NetRequest;
+using DicModels;
+using Newtonsoft.Json;
+
+public partial class TranslatePage : Page, IComponentConnector
+{
+	public TranslatePage()
+	{
+		this.Browser = (WebHost)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("6BF52A52-394A-11D3-B153-00C04F79FAA6")));
+		this.InitializeComponent();
+	}
+
+	public void ShowFloatingPanel(object 发送者, MouseEventArgs e)
+	{
+		ToolbarWindow.FloatingPanel.IsLocked = true;
+	}
+
+	public void HideFloatingPanel(object 发送者, MouseEventArgs e)
+	{
+		ToolbarWindow.FloatingPanel.IsLocked = false;
+	}
+
+	private async void 按钮_翻译(object 发送者, RoutedEventArgs by)
+	{
+		if (!ToolbarWindow.FloatingPanel.EnsureMembership())
+		{
+			return;
+		}
+		if (StringPredicateHolder.CheckString(StringRelayD.RelayStringOnly("Phone")))
+		{
+			this.bindPhoneWindow = new BindPhoneWindow();
+			this.bindPhoneWindow.Owner = ToolbarWindow.FloatingPanel;
+			this.bindPhoneWindow.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+			this.bindPhoneWindow.ShowDialog();
+			return;
+		}
+		if (this.sourceText.Text.Length > 1000)
+		{
+			if (StringPairMatcher.MatchStringPair(StringRelayD.RelayStringOnly("language"), "ug"))
+			{
+				ToolbarWindow.FloatingPanel.messageTip.卡片_弹窗_出现("خەت سانى چەكلىمىدىن ئېشىپ كەتكەن، خەت سانىنى ئازايتىڭ");
+			}
+			else
+			{
+				ToolbarWindow.FloatingPanel.messageTip.卡片_弹窗_出现("字数超过限制，请减少字数");
+			}
+			return;
+		}
+		Button button = 发送者 as Button;
+		ToolbarWindow.FloatingPanel.messageTip.ShowLoading();
+		button.IsEnabled = false;
+		int httpStatus = 0;
+		string requestText = StringRelayB.RelayStringResult(this.sourceText.Text);
+		if (requestText != null)
+		{
+			string result = await Task.Run<string>(() => NetRequestSender.SendNetRequest(requestText, ref httpStatus, Option.Translate, ""));
+			if (httpStatus == 200)
+			{
+				TranslateDataModel model = JsonConvert.DeserializeObject<TranslateDataModel>(result);
+				if (StringPairMatcher.MatchStringPair(StringRelay.ConvertToString(model), "true"))
+				{
+					this.targetText.Text = ((TranslateDataModel.Data)ObjectTransformDispatch.TransformObject(model)).result;
+					this.targetText.IsReadOnly = true;
+					this.stopButton.Visibility = Visibility.Visible;
+					this.speakButton.IsEnabled = true;
+					this.stopButton.IsEnabled = true;
+					this.clearPanel.Visibility = Visibility.Visible;
+				}
+				ToolbarWindow.FloatingPanel.messageTip.HideLoading();
+			}
+			else
+			{
+				ToolbarWindow.FloatingPanel.messageTip.HideLoading();
+				ToolbarWindow.FloatingPanel.messageTip.ShowErrorCode(httpStatus);
+			}
+		}
+		button.IsEnabled = true;
+	}
+
+	private void 按钮_清空(object 发送者, RoutedEventArgs by)
+	{
+		this.sourceText.Clear();
+		this.targetText.Clear();
+		this.speakButton.IsEnabled = false;
+		this.stopButton.IsEnabled = false;
+	}
+
+	private void 按钮_复制(object 发送者, RoutedEventArgs by)
+	{
+		Clipboard.SetDataObject(this.targetText.Text);
+		if (StringPairMatcher.MatchStringPair(StringRelayD.RelayStringOnly("language"), "ug"))
+		{
+			ToolbarWindow.FloatingPanel.messageTip.卡片_弹窗_出现("چاپلاش تاختىسىغا كۆچۈرۈلدى");
+			return;
+		}
+		ToolbarWindow.FloatingPanel.messageTip.卡片_弹窗_出现("已复制到粘贴板");
+	}
+
+	private async void 按钮_播放(object 发送者, RoutedEventArgs by)
+	{
+		Button button = 发送者 as Button;
+		string url = "";
+		int httpStatus = 0;
+		string serviceType = button.Tag.ToString();
+		if (StringPairMatcher.MatchStringPair(button.Name, "trumpet_t"))
+		{
+			this.loadingIcon.Visibility = Visibility.Visible;
+			this.stopButton.Visibility = Visibility.Collapsed;
+			string text = this.sourceText.Text;
+			url = await Task.Run<string>(() => NetRequestSender.SendNetRequest(text, ref httpStatus, Option.Speech, serviceType));
+			this.loadingIcon.Visibility = Visibility.Collapsed;
+			this.stopButton.Visibility = Visibility.Visible;
+		}
+		else if (StringPairMatcher.MatchStringPair(button.Name, "trumpet_b"))
+		{
+			this.speakingIcon.Visibility = Visibility.Visible;
+			this.speakButton.Visibility = Visibility.Collapsed;
+			string text;
+			if (this.targetText.Text.Length > 350)
+			{
+				text = this.targetText.Text.Substring(0, 350);
+			}
+			else
+			{
+				text = this.targetText.Text;
+			}
+			url = await Task.Run<string>(() => NetRequestSender.SendNetRequest(text, ref httpStatus, Option.Speech, serviceType));
+			this.speakingIcon.Visibility = Visibility.Collapsed;
+			this.speakButton.Visibility = Visibility.Visible;
+		}
+		if (httpStatus == 200)
+		{
+			this.Browser.URL = url;
+			this.Browser.controls.play();
+			return;
+		}
+		ToolbarWindow.FloatingPanel.messageTip.ShowErrorCode(httpStatus);
+	}
+
+	private void 文本框_已更改(object 发送者, TextChangedEventArgs by)
+	{
+		if (this.targetText.Text.Length == 0)
+		{
+			this.clearPanel.Visibility = Visibility.Collapsed;
+			this.targetText.IsReadOnly = false;
+			return;
+		}
+		this.clearPanel.Visibility = Visibility.Visible;
+	}
+
+	private void 文本框_已移除焦点(object 发送者, KeyboardFocusChangedEventArgs by)
+	{
+		this.placeholderText.Visibility = Visibility.Collapsed;
+	}
+
+	private void 文本框_已获取焦点(object 发送者, KeyboardFocusChangedEventArgs by)
+	{
+		if (this.sourceText.Text.Length == 0)
+		{
+			this.placeholderText.Visibility = Visibility.Visible;
+		}
+	}
+
+	[DebuggerNonUserCode]
+	[GeneratedCode("PresentationBuildTasks", "6.0.0.0")]
+	public void InitializeComponent()
+	{
+		if (this._contentLoaded)
+		{
+			return;
+		}
+		this._contentLoaded = true;
+		Uri resourceLocator = new Uri("/QuanoTix;V1.2.0.0;component/translate.xaml", UriKind.Relative);
+		Application.LoadComponent(this, resourceLocator);
+	}
+
+	public WebHost Browser;
+
+	private BindPhoneWindow bindPhoneWindow;
+
+	internal Button translateButton;
+
+	internal DockPanel headerPanel;
+
+	internal TextBlock titleLabel;
+
+	internal TextBlock subtitleLabel;
+
+	internal Button stopButton;
+
+	internal Image loadingIcon;
+
+	internal Button trumpetButton;
+
+	internal TextBlock placeholderText;
+
+	internal Image trumpetIcon;
+
+	internal TextBox sourceText;
+
+	internal DockPanel clearPanel;
+
+	internal Button speakButton;
+
+	internal Image speakingIcon;
+
+	internal Image targetIcon;
+
+	internal TextBox targetText;
+
+	private bool _contentLoaded;
+}

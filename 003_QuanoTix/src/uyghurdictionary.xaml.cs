@@ -1,0 +1,6 @@
+using System.Windows.Controls;
+
+public partial class UyghurDictionaryControl : UserControl
+{
+    private UyghurDictionaryControl current;
+}
