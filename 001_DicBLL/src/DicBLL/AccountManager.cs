@@ -80,7 +80,7 @@ namespace DicBLL
             if (statusCode == 200)
             {
                 UserInfoDataModel user = JsonConvert.DeserializeObject<UserInfoDataModel>(userArray);
-                statusCode = user.status;
+                statusCode = user.error_code;
                 return user;
             } else return null;
         }

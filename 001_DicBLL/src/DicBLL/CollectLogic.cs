@@ -53,7 +53,7 @@ namespace DicBLL
             if (statusCode == 200)
             {
                 CollectDataModel collectData = JsonConvert.DeserializeObject<CollectDataModel>(array);
-                if (collectData.status == 0 && collectData.data.total > 0)
+                if (collectData.error_code == 0 && collectData.data.total > 0)
                 {
                     serverData = collectData.data.data_list;
                     // 向上取整 (x+y-1)/y 总页数
@@ -65,13 +65,13 @@ namespace DicBLL
                         if (statusCode == 200)
                         {
                             collectData = JsonConvert.DeserializeObject<CollectDataModel>(array);
-                            if (collectData.status == 0)
+                            if (collectData.error_code == 0)
                             {
                                 serverData.AddRange(collectData.data.data_list);
                             }
                             else
                             {
-                                statusCode = collectData.status;
+                                statusCode = collectData.error_code;
                                 return false;
                             }
                         }
@@ -79,7 +79,7 @@ namespace DicBLL
                         {
                             // On an HTTP failure collectData still holds the previous page's
                             // response, so its status is reported rather than the HTTP code.
-                            statusCode = collectData.status;
+                            statusCode = collectData.error_code;
                             return false;
                         }
                     }
@@ -93,13 +93,13 @@ namespace DicBLL
                     {
                          // updated_at is cut to its first 10 characters, the date part, so it can
                          // be grouped by day. Shorter values would throw.
-                         sql.Insert("Collect", new string[] { serverData[i].chinese, serverData[i].uyghur , serverData[i].pinyin, serverData[i].updated_at.Substring(0, 10) });
+                         sql.InsertFullTable("Collect", new string[] { serverData[i].chinese, serverData[i].uyghur , serverData[i].pinyin, serverData[i].updated_at.Substring(0, 10) });
                     }
                     sql.ExecuteNonQuery("COMMIT TRANSACTION");
                     sql.Util_Close();
                     return true;
                 }
-                else if(collectData.status == 0 && collectData.data.total == 0)
+                else if(collectData.error_code == 0 && collectData.data.total == 0)
                 {
                     sql = new SqLiteHelper("data source=" + dataFile);
                     // An empty server result must clear local rows, otherwise deleted words would
@@ -110,7 +110,7 @@ namespace DicBLL
                 }
                 else
                 {
-                    statusCode = collectData.status;
+                    statusCode = collectData.error_code;
                     return false;
                 }
             } else return false;
@@ -131,7 +131,7 @@ namespace DicBLL
             if (statusCode == 200)
             {
                 CollectDataModel collect = JsonConvert.DeserializeObject<CollectDataModel>(result);
-                if (collect.status == 0)
+                if (collect.error_code == 0)
                 {
                     using SQLiteConnection connect = new(@"data source=" + dataFile);
                     connect.Open();
@@ -146,7 +146,7 @@ namespace DicBLL
                     return true;
                 } else
                 {
-                    statusCode = collect.status;
+                    statusCode = collect.error_code;
                     return false;
                 }
             } else
@@ -162,10 +162,10 @@ namespace DicBLL
             {
                 CollectDataModel collect = JsonConvert.DeserializeObject<CollectDataModel>(result);
                 // 40046 is also treated as success, so the local row is removed in that case too.
-                if(collect.status == 0 || collect.status == 40046)
+                if(collect.error_code == 0 || collect.error_code == 40046)
                 {
                     sql = new SqLiteHelper("data source=" + dataFile);
-                    sql.Delete("Collect", "chinese", chinese, "=");
+                    sql.DeleteRow("Collect", "chinese", chinese, "=");
                     sql.Util_Close();
                     return true;
                 } else

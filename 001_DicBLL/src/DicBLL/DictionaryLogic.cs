@@ -4,6 +4,7 @@ using System.Runtime.InteropServices;
 
 using Newtonsoft.Json;
 
+using DicCommon;
 using DicModels;
 
 namespace DicBLL
@@ -65,8 +66,8 @@ namespace DicBLL
         {
             // The library is loaded on every call and never freed, and the returned pointer is not
             // released here.
-            var pDllHandle = NativeMethods.LoadLibrary("Tools.dll");
-            var decode = Marshal.GetDelegateForFunctionPointer<DecodeFunction>(NativeMethods.GetProcAddress(pDllHandle, "Decode"));
+            var pDllHandle = Win32API.LoadLibrary("Tools.dll");
+            var decode = Marshal.GetDelegateForFunctionPointer<DecodeFunction>(Win32API.GetProcAddress(pDllHandle, "Decode"));
             var ptr_text = decode(key_index, key_text, text);
             return Marshal.PtrToStringAnsi(ptr_text);
         }

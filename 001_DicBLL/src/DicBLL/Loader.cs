@@ -28,11 +28,11 @@ namespace DicBLL
             if (cmdId == 200)
             {
                 verJson = JsonConvert.DeserializeObject<VersionDataModel>(res);
-                if (verJson.data.version.Equals(EnvFunc.GetVersionNumber().ToString()))
+                if (verJson.main_program.version.Equals(EnvFunc.GetVersionNumber().ToString()))
                 {
                     return true;
                 }
-                else if (verJson.data_2.version.Equals(EnvFunc.GetVersionNumber().ToString()))
+                else if (verJson.update_program.version.Equals(EnvFunc.GetVersionNumber().ToString()))
                 {
                     return true;
                 }

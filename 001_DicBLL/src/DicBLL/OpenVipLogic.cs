@@ -43,7 +43,7 @@ namespace DicBLL
             if (cmdId == 200)
             {
                 PayUrlDataModel payUrlDataModel = JsonConvert.DeserializeObject<PayUrlDataModel>(res);
-                if (payUrlDataModel.code == 0)
+                if (payUrlDataModel.error_code == 0)
                 {
                     return payUrlDataModel;
                 }
@@ -123,7 +123,7 @@ namespace DicBLL
             if (cmdId == 200)
             {
                 VipConfDataModel vipInfoResult = JsonConvert.DeserializeObject<VipConfDataModel>(res);
-                if (vipInfoResult.code == 0)
+                if (vipInfoResult.error_code == 0)
                 {
                     return vipInfoResult;
                 }
@@ -149,7 +149,7 @@ namespace DicBLL
             if (cmdId == 200)
             {
                 UserInfoDataModel userInfoDataModel = JsonConvert.DeserializeObject<UserInfoDataModel>(res);
-                if (userInfoDataModel.code == 0)
+                if (userInfoDataModel.error_code == 0)
                 {
                     return userInfoDataModel;
                 }

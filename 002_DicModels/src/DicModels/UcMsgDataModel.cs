@@ -15,6 +15,11 @@ namespace DicModels
         public class Data
         {
             public string code { get; set; }
+
+            /// <summary>
+            /// 订单状态：0 等待支付，1 已支付，2 已过期
+            /// </summary>
+            public int result { get; set; }
         }
     }
 }
