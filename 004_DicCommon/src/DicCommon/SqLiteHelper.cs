@@ -16,6 +16,8 @@ namespace DicCommon
         {
             connection = new SQLiteConnection(connectionString);
             connection.Open();
+            // 读取器可能在关闭后仍被读取（见 Util_Close）；WAL 下它不会挡住其他连接的写入
+            ExecuteNonQuery("PRAGMA journal_mode=WAL");
         }
 
         public int ExecuteNonQuery(string sql)
