@@ -7,7 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Markup;
 using System.Windows.Shapes;
 
-public class SingleWordControl : UserControl, IComponentConnector
+public partial class SingleWordControl : UserControl
 {
 	public SingleWordControl()
 	{
@@ -54,11 +54,11 @@ public class SingleWordControl : UserControl, IComponentConnector
 	{
 		get
 		{
-			return this.translationBox.Text;
+			return this.exampleBox.Text;
 		}
 		set
 		{
-			this.translationBox.Text = value;
+			this.exampleBox.Text = value;
 		}
 	}
 
@@ -66,11 +66,11 @@ public class SingleWordControl : UserControl, IComponentConnector
 	{
 		get
 		{
-			return this.exampleBox.Text;
+			return this.translationBox.Text;
 		}
 		set
 		{
-			this.exampleBox.Text = value;
+			this.translationBox.Text = value;
 		}
 	}
 
@@ -85,67 +85,4 @@ public class SingleWordControl : UserControl, IComponentConnector
 			this.noteBox.Text = value;
 		}
 	}
-
-	[DebuggerNonUserCode]
-	[GeneratedCode("PresentationBuildTasks", "6.0.0.0")]
-	public void InitializeComponent()
-	{
-		if (this._contentLoaded)
-		{
-			return;
-		}
-		this._contentLoaded = true;
-		Uri resourceLocator = new Uri("/QuanoTix;V1.2.0.0;component/usercontrol_yici.xaml", UriKind.Relative);
-		Application.LoadComponent(this, resourceLocator);
-	}
-
-	[GeneratedCode("PresentationBuildTasks", "6.0.0.0")]
-	[EditorBrowsable(EditorBrowsableState.Never)]
-	[DebuggerNonUserCode]
-	void IComponentConnector.Connect(int connectionId, object target)
-	{
-		switch (connectionId)
-		{
-		case 1:
-			this.headwordBox = (TextBox)target;
-			return;
-		case 2:
-			this.pronunciationBox = (TextBox)target;
-			return;
-		case 3:
-			this.definitionBox = (TextBox)target;
-			return;
-		case 4:
-			this.exampleBox = (TextBox)target;
-			return;
-		case 5:
-			this.translationBox = (TextBox)target;
-			return;
-		case 6:
-			this.noteBox = (TextBox)target;
-			return;
-		case 7:
-			this.separator = (Rectangle)target;
-			return;
-		default:
-			this._contentLoaded = true;
-			return;
-		}
-	}
-
-	internal TextBox headwordBox;
-
-	internal TextBox pronunciationBox;
-
-	internal TextBox definitionBox;
-
-	internal TextBox exampleBox;
-
-	internal TextBox translationBox;
-
-	internal TextBox noteBox;
-
-	internal Rectangle separator;
-
-	private bool _contentLoaded;
 }

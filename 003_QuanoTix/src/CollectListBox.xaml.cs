@@ -4,11 +4,12 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Markup;
 using DicModels;
 
-public partial class CollectListControl : UserControl, IComponentConnector, IStyleConnector
+public partial class CollectListControl : UserControl
 {
 	public CollectListControl()
 	{
@@ -35,23 +36,6 @@ public partial class CollectListControl : UserControl, IComponentConnector, ISty
 		CollectDataModel.Data.DataList item = (CollectDataModel.Data.DataList)((ListBox)发送者).SelectedItem;
 		ToolbarWindow.FloatingPanel.NavHomeRadio.IsChecked = new bool?(true);
 		ToolbarWindow.FloatingPanel.HomePage.searchBox.Text = item.chinese;
-		ObjectPairRelay.RelayPair(ToolbarWindow.FloatingPanel.HomePage.qrCodeImage, QrCodeFactory.Create(ObjectNoArgRelayC.InvokeNoArgResult()));
+		ToolbarWindow.FloatingPanel.HomePage.qrCodeImage.RaiseEvent(new RoutedEventArgs(ButtonBase.ClickEvent));
 	}
-
-	[DebuggerNonUserCode]
-	[GeneratedCode("PresentationBuildTasks", "6.0.0.0")]
-	public void InitializeComponent()
-	{
-		if (this._contentLoaded)
-		{
-			return;
-		}
-		this._contentLoaded = true;
-		Uri resourceLocator = new Uri("/QuanoTix;V1.2.0.0;component/pages/usercontrols/collectlistbox.xaml", UriKind.Relative);
-		Application.LoadComponent(this, resourceLocator);
-	}
-
-	internal ListBox collectList;
-
-	private bool _contentLoaded;
 }

@@ -1,15 +1,18 @@
 using DicBLL;
 using DicCommon;
 using DicModels;
-using Hardcodet.Wpf.TaskbarNotification;
+using H.NotifyIcon;
 using Microsoft.Win32;
+using QuanoTix;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
+using System.Windows.Media.Imaging;
 
 
 /// <summary>
@@ -43,13 +46,13 @@ public partial class MainWindow : Window
         // 初始化所有组件
         InitializeComponent();
 
-        titleValue = WindowManage.GetAssemblyVersion();
+        titleValue = EnvFunc.GetVersionNumber().ToString();
 
         // 加载资源文件
         UiResources.Source = new Uri("/Resource/UIRes.xaml", UriKind.Relative);
         StyleResources.Source = new Uri("/mainWindowStyleDictionary.xaml", UriKind.Relative);
 
-        string srtCheck = RegisterWord.GetValue("language");
+        string srtCheck = RegisterTools.Read("language");
         if (srtCheck == "zh")
         {
             this.ZhLanguageBorder.Background = new SolidColorBrush(Color.FromArgb(255, 255, 102, 72));
@@ -67,7 +70,7 @@ public partial class MainWindow : Window
 
         // Reads the saved language again instead of reusing srtCheck. Any value other than "zh" or
         // "ug" leaves both the colours and the merged dictionary unchanged.
-        LangUpdata(RegisterWord.GetValue("language"));
+        LangUpdata(RegisterTools.Read("language"));
 
         RefreshLoginAsync();
     }
@@ -106,12 +109,12 @@ public partial class MainWindow : Window
     {
         if (this.isPinned == false)
         {
-            QuciIcon.Source = ImgConversion.GetImageSource(new Uri("/Resource/Images/quciIcon_t.png", UriKind.Relative));
+            QuciIcon.Source = new BitmapImage(new Uri("/Resource/Images/quciIcon_t.png", UriKind.Relative));
             this.isPinned = true;
         }
         else
         {
-            QuciIcon.Source = ImgConversion.GetImageSource(new Uri("/Resource/Images/quciIcon_f.png", UriKind.Relative));
+            QuciIcon.Source = new BitmapImage(new Uri("/Resource/Images/quciIcon_f.png", UriKind.Relative));
             this.isPinned = false;
         }
     }
@@ -144,7 +147,7 @@ public partial class MainWindow : Window
     {
         // Toggles between "zh" and "ug" only. With no saved value or any other value, nothing is
         // changed or saved.
-        string srtCheck = RegisterWord.GetValue("language");
+        string srtCheck = RegisterTools.Read("language");
         if (srtCheck == "zh")
         {
             this.ZhLanguageBorder.Background = new SolidColorBrush(Color.FromArgb(255, 255, 255, 255));
@@ -152,7 +155,7 @@ public partial class MainWindow : Window
             this.UgLanguageText.Foreground = new SolidColorBrush(Color.FromArgb(255, 128, 128, 128));
             this.ZhLanguageText.Foreground = new SolidColorBrush(Color.FromArgb(255, 255, 255, 255));
             // 保存语言类型
-            RegisterWord.SetValue("language", "ug");
+            RegisterTools.Write("language", "ug");
         }
         else if(srtCheck == "ug")
         {
@@ -161,11 +164,11 @@ public partial class MainWindow : Window
             this.UgLanguageText.Foreground = new SolidColorBrush(Color.FromArgb(255, 255, 255, 255));
             this.ZhLanguageText.Foreground = new SolidColorBrush(Color.FromArgb(255, 128, 128, 128));
             // 保存语言类型
-            RegisterWord.SetValue("language", "zh");
+            RegisterTools.Write("language", "zh");
         }
         // The saved value has just been flipped, so this loads the dictionary for the newly chosen
         // language.
-        LangUpdata(RegisterWord.GetValue("language"));
+        LangUpdata(RegisterTools.Read("language"));
     }
 
     /// <summary>
@@ -281,7 +284,7 @@ public partial class MainWindow : Window
         // Signed-in users get the QR action instead of the login window.
         if (App.isLoggedIn)
         {
-            ObjectPairRelay.RelayPair(this.QrButton, QrCodeFactory.CreateQrCode(ObjectNoArgRelayC.InvokeNoArgResult()));
+            this.QrButton.RaiseEvent(new RoutedEventArgs(ButtonBase.ClickEvent));
             return;
         }
         ShowLoginWindow();
@@ -319,9 +322,9 @@ public partial class MainWindow : Window
         }
         this.messageTip.ShowHint();
         int errorCode = 0;
-        // UpdateVipRegConfInfo runs off the UI thread so the hint stays responsive. errorCode is
+        // getVipConfInfo runs off the UI thread so the hint stays responsive. errorCode is
         // captured by the lambda, so it holds the value set by the call once the await returns.
-        VipConfDataModel res = await Task.Run(() => LearnModuleBLL.UpdateVipRegConfInfo(ref errorCode));
+        VipConfDataModel res = await Task.Run(() => OpenVipLogic.getVipConfInfo(ref errorCode));
         this.messageTip.HideHint();
         // A null result means the request failed, and errorCode is shown instead of opening a
         // window.
@@ -347,7 +350,7 @@ public partial class MainWindow : Window
         // the saved interface language.
         if (!App.isLoggedIn)
         {
-            if(RegisterWord.GetValue("language") == "ug")
+            if(RegisterTools.Read("language") == "ug")
             {
                 this.messageTip.ShowMessage("ئاۋال تىزىملاڭ");
             }
@@ -363,7 +366,7 @@ public partial class MainWindow : Window
 
     private void Logout_Click(object sender, RoutedEventArgs e)
     {
-        BoolRefPairSetter.SetBoolPair(ref App.isLoggedIn, ref App.isUpdateChecked);
+        AccountManager.LogOut(ref App.isLoggedIn, ref App.isUpdateChecked);
         // After the login flags change, the login display is refreshed.
         RefreshLoginAsync();
     }
@@ -390,7 +393,7 @@ public partial class MainWindow : Window
         // login window and never to the payment window.
         if (!App.isLoggedIn)
         {
-            if(RegisterWord.GetValue("language") == "ug")
+            if(RegisterTools.Read("language") == "ug")
             {
                 this.messageTip.ShowMessage("ئاۋال تىزىملىتىڭ");
             }
@@ -405,7 +408,7 @@ public partial class MainWindow : Window
         // BeforLoadContextMenu.
         if (!App.isUpdateChecked)
         {
-            if(RegisterWord.GetValue("language") == "ug")
+            if(RegisterTools.Read("language") == "ug")
             {
                 this.messageTip.ShowMessage("ئاۋال ئەزا بولۇڭ");
             }
@@ -476,7 +479,7 @@ public partial class MainWindow : Window
     private void LoginExpired()
     {
         this.messageTip.ShowMessage("登录过期，请重新登录");
-        BoolRefPairSetter.SetBoolPair(ref App.isUpdateChecked, ref App.isLoggedIn);
+        AccountManager.LogOut(ref App.isUpdateChecked, ref App.isLoggedIn);
         // After the flags are reset, the login display is refreshed.
         RefreshLoginAsync();
     }
@@ -484,6 +487,49 @@ public partial class MainWindow : Window
     private void NoNetwork()
     {
         this.messageTip.ShowMessage("没有连接到网络");
+    }
+
+    /// <summary>
+    /// 鼠标在收藏页上
+    /// </summary>
+    public bool ShowCollect;
+
+    public bool isRunningStoryboard;
+
+    /// <summary>
+    /// 后台自动登录，然后显示头像或登录按钮
+    /// </summary>
+    public async void RefreshLoginAsync()
+    {
+        int statusCode = -1;
+        await Task.Run(() => AccountManager.AutoLogon(ref App.isLoggedIn, ref App.isUpdateChecked, ref App.lastCheckTicks, ref statusCode));
+        this.AvatarImage.Visibility = App.isLoggedIn ? Visibility.Visible : Visibility.Collapsed;
+        this.LoginButton.Visibility = App.isLoggedIn ? Visibility.Collapsed : Visibility.Visible;
+        if (App.isLoggedIn)
+        {
+            WeChatLoginWindow.SetHeadImage(this.AvatarImage);
+        }
+    }
+
+    /// <summary>
+    /// 与服务同步收藏
+    /// </summary>
+    private async void LoadUserData()
+    {
+        int statusCode = 0;
+        string dataFile = CollectLogic.GetDataFile(RegisterTools.Read("id"));
+        if (await Task.Run(() => CollectLogic.LocalDataSync(dataFile, ref statusCode)))
+        {
+            this.ExamPage?.LoadData();
+        }
+        else if (statusCode == 40001 || statusCode == 40003)
+        {
+            LoginExpired();
+        }
+        else
+        {
+            NoNetwork();
+        }
     }
 
 }

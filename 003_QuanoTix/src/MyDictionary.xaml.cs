@@ -1,8 +1,9 @@
-using BLL;
+using DicBLL;
 using DicCommon;
 using DicModels;
-using Hardcodet.Wpf.TaskbarNotification;
+using H.NotifyIcon;
 using Microsoft.Win32;
+using QuanoTix;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
@@ -37,13 +38,12 @@ public partial class AccountPage : Page
     {
         InitializeComponent();
         //是否独立部署
-        if (App.IsLocalMode)
+        if (App.isLoggedIn)
         {
             //词典id
-            id = CommonConvert.getString(UrlHelper.getParam("id"));
-            // The operation record is written once per page construction, before the entries are
-            // loaded.
-            UserHelper.AddOperationRecordByDicId(id);
+            id = CommonConvert.getString(RegisterTools.Read("id"));
+            // The word table is made once per page construction, before the entries are loaded.
+            MyDictionaryLogic.CreateDataTable(MyDictionaryLogic.GetDataFile(id));
             LoadEntries();
         }
     }
@@ -54,10 +54,10 @@ public partial class AccountPage : Page
     {
         // The id is read again here, so LoadEntries can be called on its own after the
         // constructor.
-        this.id = CommonConvert.getString(UrlHelper.getParam("id"));
+        this.id = CommonConvert.getString(RegisterTools.Read("id"));
         //判断是否独立部署
         #region 非独立部署
-        if (!App.IsLocalMode)
+        if (!App.isLoggedIn)
         {
             // Outside local mode nothing is queried, so the page always shows the empty state.
             EmptyStatePanel.Visibility = Visibility.Visible;
@@ -67,19 +67,19 @@ public partial class AccountPage : Page
         #region 独立部署
         else
         {
-            this.list = (List<DicModels.MyDictionaryDataModel>)MyDictionaryDataBLL.FindListById(id);
+            this.list = (List<DicModels.MyDictionaryDataModel>)MyDictionaryLogic.GetAllData(MyDictionaryLogic.GetDataFile(id));
             if (this.list.Count > 0)
             {
                 EmptyStatePanel.Visibility = Visibility.Collapsed;
                 PagerPanel.Visibility = Visibility.Visible;
                 //根据数据条数 总条数 / 14 = 页码
-                num_index = PageCalculator.index(this.list, 14);
+                num_index = MyDictionaryLogic.GetTotalPage(this.list, 14);
                 pageFun(num_index);
                 // Checking the first button happens before ItemsSource is set below. The list then
                 // shows page 1 regardless of what any check handler loads.
                 this.FirstPageButton.IsChecked = true;
                 //绑定数据
-                this.EntryList.ItemsSource = PageHelper.newpage(this.list, 14, num_index, index = 1);
+                this.EntryList.ItemsSource = MyDictionaryLogic.ReadTableData(this.list, 14, num_index, index = 1);
             }
             else
             {
@@ -130,16 +130,16 @@ public partial class AccountPage : Page
         this.index = StringHelper.getInt(thisBtn.Content.ToString());
         // Only the first and fourth buttons sit at the edge of the window, so only they can need
         // the labels to shift. The middle buttons just load their own page.
-        if (thisBtn.Name.ToString() == "PageButton1" || thisBtn.Name.ToString() == "PageButton4")
+        if (thisBtn.Name.ToString() == "FirstPageButton" || thisBtn.Name.ToString() == "FourthPageButton")
         {
             changeMinButtonNumFun(this.num_index);
             // This uses this.index, which was read from the button's content before the labels
             // shifted. The page loaded is the one clicked, not the new label on that button.
-            this.EntryList.ItemsSource = PageHelper.newpage(this.list, 14, this.num_index, this.index);
+            this.EntryList.ItemsSource = MyDictionaryLogic.ReadTableData(this.list, 14, this.num_index, this.index);
         }
         else
         {
-            this.EntryList.ItemsSource = PageHelper.newpage(this.list, 14, this.num_index, StringHelper.getInt(thisBtn.Content.ToString()));
+            this.EntryList.ItemsSource = MyDictionaryLogic.ReadTableData(this.list, 14, this.num_index, StringHelper.getInt(thisBtn.Content.ToString()));
         }
     }
     /// <summary>
@@ -256,9 +256,8 @@ public partial class AccountPage : Page
     }
     private void ButtonBack(object sender, RoutedEventArgs e)
     {
-        // Leave without opening the dialog when the floating panel says going back is not allowed
-        // right now.
-        if (!ToolbarWindow.FloatingPanel.IsCanBack())
+        // Leave without opening the dialog unless a signed-in member is using the panel.
+        if (!ToolbarWindow.FloatingPanel.EnsureMembership())
         {
             return;
         }
@@ -280,13 +279,13 @@ public partial class AccountPage : Page
             // value under 1.
             if (IntHelper.getInt(StringHelper.getString(this.PageNumberBox.Text)) < 1)
             {
-                ToolbarWindow.FloatingPanel.ttn.ShowTip(-501L);
+                ToolbarWindow.FloatingPanel.messageTip.ShowError(-501L);
                 return;
             }
             // Input above the total page count is rejected with the same tip.
             if (IntHelper.getInt(StringHelper.getString(this.PageNumberBox.Text)) > num_index)
             {
-                ToolbarWindow.FloatingPanel.ttn.ShowTip(-501L);
+                ToolbarWindow.FloatingPanel.messageTip.ShowError(-501L);
                 return;
             }
             if (IntHelper.getInt(StringHelper.getString(this.PageNumberBox.Text)) > 1)
@@ -325,7 +324,7 @@ public partial class AccountPage : Page
                     this.ThirdPageButton.Content = (index + 1).ToString();
                     this.FourthPageButton.Content = (index + 2).ToString();
                     this.SecondPageButton.IsChecked = true;
-                    this.EntryList.ItemsSource = PageHelper.newpage(this.list, 14, this.num_index, index);
+                    this.EntryList.ItemsSource = MyDictionaryLogic.ReadTableData(this.list, 14, this.num_index, index);
                 }
                 else if (IntHelper.getInt(StringHelper.getString(this.PageNumberBox.Text)) > 1 && IntHelper.getInt(StringHelper.getString(this.PageNumberBox.Text)) == num_index - 1)
                 {
@@ -335,7 +334,7 @@ public partial class AccountPage : Page
                     this.ThirdPageButton.Content = (index).ToString();
                     this.FourthPageButton.Content = (index + 1).ToString();
                     this.ThirdPageButton.IsChecked = true;
-                    this.EntryList.ItemsSource = PageHelper.newpage(this.list, 14, this.num_index, index);
+                    this.EntryList.ItemsSource = MyDictionaryLogic.ReadTableData(this.list, 14, this.num_index, index);
                 }
                 else if (IntHelper.getInt(StringHelper.getString(this.PageNumberBox.Text)) > 1 && IntHelper.getInt(StringHelper.getString(this.PageNumberBox.Text)) == num_index)
                 {
@@ -345,7 +344,7 @@ public partial class AccountPage : Page
                     this.ThirdPageButton.Content = (index - 1).ToString();
                     this.FourthPageButton.Content = (index).ToString();
                     this.FourthPageButton.IsChecked = true;
-                    this.EntryList.ItemsSource = PageHelper.newpage(this.list, 14, this.num_index, index);
+                    this.EntryList.ItemsSource = MyDictionaryLogic.ReadTableData(this.list, 14, this.num_index, index);
                 }
             }
             else if (IntHelper.getInt(StringHelper.getString(this.PageNumberBox.Text)) == 1)
@@ -356,7 +355,7 @@ public partial class AccountPage : Page
                 this.ThirdPageButton.Content = (index + 2).ToString();
                 this.FourthPageButton.Content = (index + 3).ToString();
                 this.FirstPageButton.IsChecked = true;
-                this.EntryList.ItemsSource = PageHelper.newpage(this.list, 14, this.num_index, index);
+                this.EntryList.ItemsSource = MyDictionaryLogic.ReadTableData(this.list, 14, this.num_index, index);
             }
         }
     }
@@ -369,10 +368,10 @@ public partial class AccountPage : Page
         // list.Count, throws.
         int thisId = StringHelper.getInt((sender as TextBlock).Tag.ToString()) - 1;
         AddWordWindow word = new AddWordWindow(
-                EntryTitleProvider.GetTitle(list[thisId]),
-                StringObjectRelay.ConvertObjectString(list[thisId]),
-                ObjectDescriber.DescribeObject(list[thisId]),
-                ObjectStringReader.ReadStringValue(list[thisId])
+                list[thisId].Word,
+                list[thisId].Phonetic,
+                list[thisId].Defining,
+                list[thisId].Sentence
                 );
         word.Owner = Application.Current.MainWindow;
         word.WindowStartupLocation = WindowStartupLocation.CenterOwner;

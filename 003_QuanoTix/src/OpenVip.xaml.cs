@@ -21,9 +21,9 @@ using ZXing.Common;
 
 using Timer = System.Timers.Timer;
 using Path = System.Windows.Shapes.Path;
-using DicCommon.Models;
 using System.Windows.Interop;
 using DicBLL;
+using QuanoTix;
 
 /// <summary>
 /// OpenVip.xaml 的交互逻辑
@@ -100,7 +100,7 @@ public partial class VipWindow : Window
             if (string.Compare(vipconf.data.list[i].price.Substring(vipconf.data.list[i].price.Length - 2, 2), ".0") == 0)
                 vipconf.data.list[i].price = vipconf.data.list[i].price.Substring(0, vipconf.data.list[i].price.Length - 2);
             rbt.Content = vipconf.data.list[i].price;
-            switch (MyConfig.GetAppsettings("language"))
+            switch (RegisterTools.Read("language"))
             {
                 case "zh":
                     rbt.Tag = vipconf.data.list[i].product_name_zh;
@@ -118,10 +118,10 @@ public partial class VipWindow : Window
     public void SyncUserInfo()
     {
         int statusCode = 0;
-        var users = (UserInfoDataModel)MyApi.IGetMyInfo(out statusCode);
-        if (users.code == 0)
+        var users = (UserInfoDataModel)OpenVipLogic.GetUserInfo(ref statusCode);
+        if (users.error_code == 0)
         {
-            SyncInfo.SetToken(users, ref App.isLoggedIn, ref App.isUpdateChecked, ref App.lastCheckTicks);
+            AccountManager.Login(users, ref App.isLoggedIn, ref App.isUpdateChecked, ref App.lastCheckTicks);
         }
     }
     /// <summary>
@@ -212,7 +212,7 @@ public partial class VipWindow : Window
         {
             _radioButton4.RaiseEvent(new RoutedEventArgs(ButtonBase.ClickEvent));
         }
-        if (MyConfig.GetAppsettings("language") == "ug")
+        if (RegisterTools.Read("language") == "ug")
         {
             StatusText.Text = "";
         }
@@ -237,7 +237,8 @@ public partial class VipWindow : Window
         _radioButton4.IsEnabled = false;
         await Task.Run(() =>
         {
-            _payUrl = (PayUrlDataModel)MyApi.IPostPayUrl("product_key=" + key, out int status);
+            int status = 0;
+            _payUrl = (PayUrlDataModel)OpenVipLogic.PayUrl("product_key=" + key, ref status);
             if (_payUrl != null)
             {
                 BitmapImage bmp;
@@ -253,7 +254,8 @@ public partial class VipWindow : Window
                 else
                 {
                     //利用二维码url生成图片
-                    bmp = (BitmapImage)MyConfig.UrlTsPictureSource(_payUrl.data.code_url);
+                    bmp = (BitmapImage)OpenVipLogic.getPayQRcode(_payUrl.data.code_url);
+                    bmp.Freeze();
                 }
                 //二维码更改
                 QrCodeImage.Dispatcher.Invoke(new System.Action(() =>
@@ -266,6 +268,7 @@ public partial class VipWindow : Window
                     _radioButton4.IsEnabled = true;
                 }));
 
+                Rbt[RbtIndex(rbtName)] = false;
                 GetPayOrderInfo(_payUrl.data.out_trade_no, rbtName);
             }
         });
@@ -280,7 +283,7 @@ public partial class VipWindow : Window
             LoadingImage.Visibility = Visibility.Collapsed;
             QrCodeImage.Visibility = Visibility.Collapsed;
             QrContainer.Visibility = Visibility.Visible;
-            switch (MyConfig.GetAppsettings("language"))
+            switch (RegisterTools.Read("language"))
             {
                 case "ug":
                     StatusText.Text = "زاكاز ۋاقتى ئۆتۈپ كەتتى، ئىككىلىك كودنى يېڭىلاڭ";
@@ -299,11 +302,13 @@ public partial class VipWindow : Window
     /// <param name="rbtName">本轮的RadioButton名字</param>
     private async void GetPayOrderInfo(string out_trade_no, string rbtName)
     {
-        if (Rbt[0])
+        // 只查询所选商品的最新订单；关闭窗口或重新选择后，旧的查询停止
+        if (Rbt[RbtIndex(rbtName)] || out_trade_no != _payUrl.data.out_trade_no)
             return;
         await Task.Run(() =>
         {
-            UcMsgDataModel msg = (UcMsgDataModel)MyConfig.XGetPayOrderInfo(out_trade_no, out int status);
+            int status = 0;
+            UcMsgDataModel msg = (UcMsgDataModel)OpenVipLogic.PayQuery(out_trade_no, ref status);
             if (msg.data != null)
             {
                 switch (msg.data.result)
@@ -319,7 +324,7 @@ public partial class VipWindow : Window
                         }));
 
                         Thread.Sleep(2000);
-                        SetPayUrl(_vipconf.data.list[0].product_id, "_radioButton1");
+                        SetPayUrl(_vipconf.data.list[RbtIndex(rbtName)].product_id, rbtName);
                         break;
                     case 1:
                         Rbt[0] = true;
@@ -341,16 +346,24 @@ public partial class VipWindow : Window
         });
     }
     /// <summary>
+    /// RadioButton 名字的序号（_radioButton1 → 0）
+    /// </summary>
+    private static int RbtIndex(string rbtName)
+    {
+        return rbtName[rbtName.Length - 1] - '1';
+    }
+
+    /// <summary>
     /// 设置我的会员信息
     /// </summary>
     private void SetMyVipInfo()
     {
         WeChatLoginWindow.SetHeadImage(LogoImage);
-        NickNameText.Text = MyConfig.GetAppsettings("NickName");
+        NickNameText.Text = RegisterTools.Read("NickName");
 
-        if (string.Compare(MyConfig.GetAppsettings("VipTimestamp"), "0") != 0)
+        if (string.Compare(RegisterTools.Read("VipTimestamp"), "0") != 0)
         {
-            DateTime vipTimeTimestamp = TimestampHelper.GetTimeStampToDate(long.Parse(MyConfig.GetAppsettings("VipTimestamp")));
+            DateTime vipTimeTimestamp = OpenVipLogic.GetDateTime(long.Parse(RegisterTools.Read("VipTimestamp")));
             if (vipTimeTimestamp < DateTime.Now)
             {
                 VipExpiryText.Text = "";

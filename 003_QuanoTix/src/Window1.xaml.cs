@@ -11,13 +11,12 @@ using System.Windows.Media.Animation;
 using DicBLL;
 using DicBLL.WindowUtil;
 
-public partial class ToolbarWindow : Window, IComponentConnector
+public partial class ToolbarWindow : Window
 {
 	public ToolbarWindow()
 	{
 		this.isActive = true;
 		this.isSwitched = true;
-		ObjectDispatchLoop.ProcessObject(this);
 		Fade.Fade_Window_Height(this, 0.0);
 		Fade.Fade_Window_Opacity(this, 600.0);
 		this.InitializeComponent();
@@ -75,7 +74,7 @@ public partial class ToolbarWindow : Window, IComponentConnector
 	{
 		this.isActive = false;
 		Transparent.不透明度_变化(this, 0.8);
-		if (DoubleMeasureDispatch.MeasureDouble(this) <= 0.0 && !this.isCollapsed && !this.isPinned)
+		if (this.Top <= 0.0 && !this.isCollapsed && !this.isPinned)
 		{
 			Fade.Fade_Window_Height(this, 0.0);
 			TranslateTransform translateTransform = new TranslateTransform();
@@ -186,19 +185,6 @@ public partial class ToolbarWindow : Window, IComponentConnector
 		MainOperations.ToFront(ToolbarWindow.FloatingPanel);
 	}
 
-	[DebuggerNonUserCode]
-	[GeneratedCode("PresentationBuildTasks", "6.0.0.0")]
-	public void InitializeComponent()
-	{
-		if (this._contentLoaded)
-		{
-			return;
-		}
-		this._contentLoaded = true;
-		Uri resourceLocator = new Uri("/QuanoTix;V1.2.0.0;component/toolbar.xaml", UriKind.Relative);
-		Application.LoadComponent(this, resourceLocator);
-	}
-
 	[DllImport("DicDAL.dll", EntryPoint = "translate", CallingConvention = CallingConvention.Cdecl)]
 	public static extern IntPtr Translate(byte[] phoneNumber, string URL);
 
@@ -213,16 +199,4 @@ public partial class ToolbarWindow : Window, IComponentConnector
 	public static MainWindow FloatingPanel;
 
 	public static AboutWindow HelpWindow;
-
-	internal Button pinButton;
-
-	internal StackPanel switchPanel;
-
-	internal TextBlock leftLabel;
-
-	internal TextBlock rightLabel;
-
-	internal Image switchIcon;
-
-	private bool _contentLoaded;
 }

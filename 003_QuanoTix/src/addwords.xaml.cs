@@ -1,10 +1,13 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using DicBLL;
 using DicModels;
+using DicCommon;
+using QuanoTix;
 
 
 /// <summary>
@@ -16,60 +19,58 @@ public partial class AddWordWindow : Window
 
     public AddWordWindow()
     {
-        ObjectDispatchLoop.ProcessObject(this);
         InitializeComponent();
 
         if(App.isLoggedIn == true)
         {
-            userId = StringEncoder.EncodeString(StringRelayD.RelayStringOnly("id"));
+            userId = MyDictionaryLogic.GetDataFile(RegisterTools.Read("id"));
         }
         
     }
     
     public AddWordWindow(string word, string phonetic, string meaning , string example)
     {
-        ObjectDispatchLoop.ProcessObject(this);
         InitializeComponent();
 
         if (App.isLoggedIn == true)
         {
-            this.userId = StringEncoder.EncodeString(StringRelayD.RelayStringOnly("id"));
+            this.userId = MyDictionaryLogic.GetDataFile(RegisterTools.Read("id"));
         }
 
-        if(StringPairMatcher.MatchStringPair(StringRelayD.RelayStringOnly("language"), "ug"))
+        if(RegisterTools.Read("language") == "ug")
         {
-            ObjectStringSender.SendObjectString(titleText, "تەھرىرلەش");
+            titleText.Text = "تەھرىرلەش";
         }
         else
         {
-            ObjectStringSender.SendObjectString(titleText, "编辑词语");
+            titleText.Text = "编辑词语";
         }
 
-        VisibilitySetter.SetVisibility(submitButton, Visibility.Visible);
+        submitButton.Visibility = Visibility.Visible;
 
-        ObjectStringNotifier.NotifyString(wordBox, word);
+        wordBox.Text = word;
 
-        ObjectStringNotifier.NotifyString(phoneticBox, phonetic);
+        phoneticBox.Text = phonetic;
 
-        ObjectStringNotifier.NotifyString(meaningBox, meaning);
+        meaningBox.Text = meaning;
 
-        ObjectStringNotifier.NotifyString(exampleBox, example);
+        exampleBox.Text = example;
 
-        BoolRelayB.RelayObjectBool(wordBox,false);   //编辑词条不允许修改词语
+        wordBox.IsReadOnly = true;   //编辑词条不允许修改词语
         
     }
     private void Close_Click(object sender, RoutedEventArgs e)
     {
-        ObjectSink.Consume(this);
+        Close();
     }
 
     private void Delete_Click(object sender, RoutedEventArgs e)
     {
-        StringPairPublisher.PublishStringPair(userId, ObjectStringifier.ObjectToString(wordBox));
+        MyDictionaryLogic.DeleteRow(userId, wordBox.Text);
 
-        ToolbarWindow.FloatingPanel.DictionaryView.RefreshList();
+        ToolbarWindow.FloatingPanel.AccountPage.LoadEntries();
 
-        ObjectSink.Consume(this);
+        Close();
     }
 
     private void Submit_Click(object sender, RoutedEventArgs e)
@@ -77,16 +78,16 @@ public partial class AddWordWindow : Window
           
         if (check())
         {
-            if (StringPairMatcher.MatchStringPair(ObjectTextReader.ReadObjectText(titleText), "编辑词语") || StringPairMatcher.MatchStringPair(ObjectTextReader.ReadObjectText(titleText), "تەھرىرلەش"))
+            if (titleText.Text == "编辑词语" || titleText.Text == "تەھرىرلەش")
             {
-                FiveStringSender.SendFiveStrings(userId, ObjectStringifier.ObjectToString(wordBox), ObjectStringifier.ObjectToString(phoneticBox), ObjectStringifier.ObjectToString(meaningBox), ObjectStringifier.ObjectToString(exampleBox));
-                ToolbarWindow.FloatingPanel.DictionaryView.RefreshList();
+                MyDictionaryLogic.UpdateRow(userId, wordBox.Text, phoneticBox.Text, meaningBox.Text, exampleBox.Text);
+                ToolbarWindow.FloatingPanel.AccountPage.LoadEntries();
             }
-            else if (StringPairMatcher.MatchStringPair(ObjectTextReader.ReadObjectText(titleText), "添加词语") || StringPairMatcher.MatchStringPair(ObjectTextReader.ReadObjectText(titleText), "سۆز قوشۇش"))
+            else if (titleText.Text == "添加词语" || titleText.Text == "سۆز قوشۇش")
             {
-                if (EntryTitleProvider.GetEntry(StringPairResolver.ResolveStringPair(userId, ObjectStringifier.ObjectToString(wordBox))) != null)
+                if (MyDictionaryLogic.QueryOne(userId, wordBox.Text) != null)
                 {
-                    if (StringPairMatcher.MatchStringPair(StringRelayD.RelayStringOnly("language"), "ug"))
+                    if (RegisterTools.Read("language") == "ug")
                     {
                         ShowMessage("بۇ سۆز كىرگۈزۈلۈپ بولغان، تىزىملىكتىن تەھرىرلەڭ");
                     }
@@ -96,76 +97,82 @@ public partial class AddWordWindow : Window
                     }
                     return;
                 }
-                FiveStringRelay.RepeatFiveStrings(userId, ObjectStringifier.ObjectToString(wordBox), ObjectStringifier.ObjectToString(phoneticBox), ObjectStringifier.ObjectToString(meaningBox), ObjectStringifier.ObjectToString(exampleBox));
-                if (VisibilityDispatch.GetVisibility(ToolbarWindow.FloatingPanel.DictionaryView.ResultPanel) == Visibility.Collapsed)
+                MyDictionaryLogic.InsertRow(userId, wordBox.Text, phoneticBox.Text, meaningBox.Text, exampleBox.Text);
+                if (ToolbarWindow.FloatingPanel.AccountPage.PagerPanel.Visibility == Visibility.Collapsed)
                 {
-                    VisibilitySetter.SetVisibility(ToolbarWindow.FloatingPanel.DictionaryView.ResultPanel, Visibility.Visible);
+                    ToolbarWindow.FloatingPanel.AccountPage.PagerPanel.Visibility = Visibility.Visible;
                 }
-                ToolbarWindow.FloatingPanel.DictionaryView.RefreshList();
+                ToolbarWindow.FloatingPanel.AccountPage.LoadEntries();
             }
-            ObjectSink.Consume(this);
+            Close();
         }
     }
 
     private async void LookupPhonetic(object sender, RoutedEventArgs e)
     {
 
-        if (StringEqualityChecker.StringsAreEqual(ObjectStringifier.ObjectToString(wordBox), "") && StringPairMatcher.MatchStringPair(ObjectStringifier.ObjectToString(phoneticBox), "") && BoolStringRelay.TestString(ObjectStringifier.ObjectToString(wordBox)))
+        if (wordBox.Text != "" && phoneticBox.Text == "" && LangDiscriminator.OnlyChinese(wordBox.Text))
         {
             int statusCode = 0;
-            phoneticBox.Cursor = InitialObjectSupplier.SupplyInitialObject();
-            string word = ObjectStringifier.ObjectToString(wordBox);
+            phoneticBox.Cursor = Cursors.Wait;
+            string word = wordBox.Text;
 
             string json = await Task.Run(() =>
             {
-                return NetRequestSender.SendNetRequest(word, ref statusCode, NetRequest.Option.Phonetic, "");
+                return NetRequest.getResult(word, ref statusCode, NetRequest.Option.REQUEST_GETPINYIN, "");
             });
             if(statusCode == 200)
             {
                 SimpleJsonModel model = JsonConvert.DeserializeObject<SimpleJsonModel>(json);
-                if (StringPairMatcher.MatchStringPair(ObjectTextConverter.ConvertObjectToText(model), "true") && ObjectOneArgRelay.RelayObjectOne(model).Count > 0)
+                if (model.success == "true" && model.data.Count > 0)
                 {
                     string phonetic = "";
-                    for (int j = 0; j < ObjectOneArgRelay.RelayObjectOne(model).Count; j++)
+                    for (int j = 0; j < model.data.Count; j++)
                     {
-                        phonetic = StringTripleDispatch.CombineStrings(phonetic, ObjectOneArgRelay.RelayObjectOne(model)[j], " ");
+                        phonetic = phonetic + model.data[j] + " ";
                         
                     }
 
                     phonetic = phonetic.Substring(0, phonetic.Length - 1);
 
-                   ObjectStringNotifier.NotifyString(phoneticBox, phonetic);
+                   phoneticBox.Text = phonetic;
 
                 }
             }
-            phoneticBox.Cursor = ObjectNoArgRelayD.InvokeNoArgFour();
+            phoneticBox.Cursor = Cursors.IBeam;
 
-            ObjectIntNotifier.NotifyInt(phoneticBox, ObjectStringifier.ObjectToString(phoneticBox).Length);
+            phoneticBox.CaretIndex = phoneticBox.Text.Length;
         }
     }
 
     private bool check()
     {
-        if ((StringPairMatcher.MatchStringPair(ObjectStringifier.ObjectToString(wordBox), "")) || (!BoolStringRelay.TestString(ObjectStringifier.ObjectToString(wordBox)) && !StringValidator.CheckString(ObjectStringifier.ObjectToString(wordBox))))
+        if ((wordBox.Text == "") || (!LangDiscriminator.OnlyChinese(wordBox.Text) && !LangDiscriminator.OnlyEnglish(wordBox.Text)))
         {
             ShowMessage("请正确输入“词语”");
             return false;
         }
-        if (StringPairMatcher.MatchStringPair(ObjectStringifier.ObjectToString(phoneticBox), ""))
+        if (phoneticBox.Text == "")
         {
             ShowMessage("“音标”不能为空");
             return false;
         }
-        if (StringPairMatcher.MatchStringPair(ObjectStringifier.ObjectToString(meaningBox), ""))
+        if (meaningBox.Text == "")
         {
             ShowMessage("“释义不能为空”");
             return false;
         }
         return true;
     }
+    private void ShowMessage(string message)
+    {
+        errorText.Text = message;
+        errorText.Visibility = Visibility.Visible;
+    }
+
     private void HideError()
     {
-        VisibilitySetter.SetVisibility(errorText, Visibility.Collapsed);
+        errorText.Visibility = Visibility.Collapsed;
     }
 
    

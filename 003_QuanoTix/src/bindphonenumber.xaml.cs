@@ -1,5 +1,9 @@
+using System;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Media;
+using System.Windows.Threading;
+using DicCommon;
 using DicBLL;
 using Newtonsoft.Json;
 using DicModels;
@@ -11,73 +15,96 @@ public partial class BindPhoneWindow : Window
 {
     public BindPhoneWindow()
     {
-        ObjectDispatchLoop.ProcessObject(this);
         InitializeComponent();
     }
     private void Close_Click(object sender, RoutedEventArgs e)
     {
-        ObjectSink.Consume(this);
+        Close();
     }
 
     private void SendCode_Click(object sender, RoutedEventArgs e)
     {
-        if(StringPairMatcher.MatchStringPair(ObjectStringifier.ObjectToString(wordBox), ""))
+        if(wordBox.Text == "")
         {
-            if (StringPairMatcher.MatchStringPair(StringRelayD.RelayStringOnly("language"), "ug"))
+            if (RegisterTools.Read("language") == "ug")
             {
-                ObjectStringSender.SendObjectString(errorText, "تېلىفون نومۇر كىرگۈزۈڭ");
+                errorText.Text = "تېلىفون نومۇر كىرگۈزۈڭ";
             }
             else
             {
-                ObjectStringSender.SendObjectString(errorText, "请输入手机号");
+                errorText.Text = "请输入手机号";
             }
-            VisibilitySetter.SetVisibility(errorPanel, Visibility.Visible);
+            errorPanel.Visibility = Visibility.Visible;
         }
         else
         {
             int statusCode = 0;
-            UcMsgDataModel result = RequestCode(ObjectStringifier.ObjectToString(wordBox), ref statusCode);
+            UcMsgDataModel result = RequestCode(wordBox.Text, ref statusCode);
             if(result != null)
             {
-                if (ObjectIntConverter.ConvertObjectToInt(result) == 0)
+                if (result.error_code == 0)
                 {
                     StartCountdown();
                 }
                 else
                 {
-                    if(StringPairMatcher.MatchStringPair(StringRelayD.RelayStringOnly("language"), "ug"))
+                    if(RegisterTools.Read("language") == "ug")
                     {
-                        ObjectStringSender.SendObjectString(errorText, "تېلىفون نومۇر كىرگۈزۈڭ");
+                        errorText.Text = "تېلىفون نومۇر كىرگۈزۈڭ";
                     }
                     else
                     {
-                        ObjectStringSender.SendObjectString(errorText, "请输入手机号");
+                        errorText.Text = "请输入手机号";
                     }
-                    VisibilitySetter.SetVisibility(errorPanel, Visibility.Visible);
+                    errorPanel.Visibility = Visibility.Visible;
                 }
             }
             else
             {
-                if (StringPairMatcher.MatchStringPair(StringRelayD.RelayStringOnly("language"), "ug"))
+                if (RegisterTools.Read("language") == "ug")
                 {
-                    ObjectStringSender.SendObjectString(errorText, "تېلىفون نومۇر كىرگۈزۈڭ");
+                    errorText.Text = "تېلىفون نومۇر كىرگۈزۈڭ";
                 }
                 else
                 {
-                    ObjectStringSender.SendObjectString(errorText, "请输入手机号");
+                    errorText.Text = "请输入手机号";
                 }
-                VisibilitySetter.SetVisibility(errorPanel, Visibility.Visible);
+                errorPanel.Visibility = Visibility.Visible;
             }
         }
     }
 
+    /// <summary>
+    /// 发送按钮停用 60 秒，显示剩余秒数
+    /// </summary>
+    private void StartCountdown()
+    {
+        int seconds = 60;
+        object label = sendCodeButton.Content;
+        sendCodeButton.IsEnabled = false;
+        sendCodeButton.Content = seconds + "s";
+        DispatcherTimer timer = new DispatcherTimer { Interval = TimeSpan.FromSeconds(1) };
+        timer.Tick += (sender, e) =>
+        {
+            if (--seconds > 0)
+            {
+                sendCodeButton.Content = seconds + "s";
+                return;
+            }
+            timer.Stop();
+            sendCodeButton.Content = label;
+            sendCodeButton.IsEnabled = true;
+        };
+        timer.Start();
+    }
+
     private UcMsgDataModel RequestCode(string Phone, ref int statusCode)
     {
-        string json = NetRequestSender.SendNetRequest(Phone, ref statusCode, NetRequest.Option.SendCode, "");
+        string json = NetRequest.getResult(Phone, ref statusCode, NetRequest.Option.REQUEST_GETSMS, "");
         if (statusCode == 200)
         {
             UcMsgDataModel model = JsonConvert.DeserializeObject<UcMsgDataModel>(json);
-            if (ObjectIntConverter.ConvertObjectToInt(model) == 0)
+            if (model.error_code == 0)
             {
                 return model;
             }
@@ -88,149 +115,149 @@ public partial class BindPhoneWindow : Window
 
     private void Phone_TextChanged(object sender, TextChangedEventArgs e)
     {
-        if(StringPairMatcher.MatchStringPair(ObjectStringifier.ObjectToString(wordBox), ""))
+        if(wordBox.Text == "")
         {
-            VisibilitySetter.SetVisibility(wordErrorText, Visibility.Visible);
+            wordErrorText.Visibility = Visibility.Visible;
         }
         else
         {
-            VisibilitySetter.SetVisibility(wordErrorText, Visibility.Collapsed);
-            wordBox.BorderBrush = ColorConverter.ConvertColor(ObjectStringRelay.RelayObjectFromString("#DCDCDC"));
-            if (StringEqualityChecker.StringsAreEqual(ObjectStringifier.ObjectToString(codeBox), ""))
+            wordErrorText.Visibility = Visibility.Collapsed;
+            wordBox.BorderBrush = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#DCDCDC"));
+            if (codeBox.Text != "")
             {
-                VisibilitySetter.SetVisibility(errorPanel, Visibility.Hidden);
+                errorPanel.Visibility = Visibility.Hidden;
             }
-            else if(VisibilityDispatch.GetVisibility(errorPanel) == Visibility.Visible && ObjectStringifier.ObjectToString(wordBox).Length >= 11)
+            else if(errorPanel.Visibility == Visibility.Visible && wordBox.Text.Length >= 11)
             {
 
-                if (StringPairMatcher.MatchStringPair(StringRelayD.RelayStringOnly("language"), "ug"))
+                if (RegisterTools.Read("language") == "ug")
                 {
-                    ObjectStringSender.SendObjectString(errorText, "تېلىفون نومۇر بىلەن دەلىللەش كودى دۇرۇس ئەمەس");
+                    errorText.Text = "تېلىفون نومۇر بىلەن دەلىللەش كودى دۇرۇس ئەمەس";
                 }
                 else
                 {
-                    ObjectStringSender.SendObjectString(errorText, "手机号与验证码不相符,请验证");
+                    errorText.Text = "手机号与验证码不相符,请验证";
                 }
-                VisibilitySetter.SetVisibility(errorPanel, Visibility.Visible);
+                errorPanel.Visibility = Visibility.Visible;
             }
         }
     }
 
     private void Code_TextChanged(object sender, TextChangedEventArgs e)
     {
-        if (StringPairMatcher.MatchStringPair(ObjectStringifier.ObjectToString(codeBox), ""))
+        if (codeBox.Text == "")
         {
-            VisibilitySetter.SetVisibility(phoneErrorText, Visibility.Visible);
+            phoneErrorText.Visibility = Visibility.Visible;
         }
         else
         {
-            VisibilitySetter.SetVisibility(phoneErrorText, Visibility.Collapsed);
-            codeBox.BorderBrush = ColorConverter.ConvertColor(ObjectStringRelay.RelayObjectFromString("#DCDCDC"));
-            if (StringEqualityChecker.StringsAreEqual(ObjectStringifier.ObjectToString(wordBox), ""))
+            phoneErrorText.Visibility = Visibility.Collapsed;
+            codeBox.BorderBrush = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#DCDCDC"));
+            if (wordBox.Text != "")
             {
-                VisibilitySetter.SetVisibility(errorPanel, Visibility.Hidden);
+                errorPanel.Visibility = Visibility.Hidden;
             }
             else
             {
-                if (StringPairMatcher.MatchStringPair(StringRelayD.RelayStringOnly("language"), "ug"))
+                if (RegisterTools.Read("language") == "ug")
                 {
-                    ObjectStringSender.SendObjectString(errorText, "تېلىفون نومۇر بىلەن دەلىللەش كودى دۇرۇس ئەمەس");
+                    errorText.Text = "تېلىفون نومۇر بىلەن دەلىللەش كودى دۇرۇس ئەمەس";
                 }
                 else
                 {
-                    ObjectStringSender.SendObjectString(errorText, "手机号与验证码不相符,请验证");
+                    errorText.Text = "手机号与验证码不相符,请验证";
                 }
-                VisibilitySetter.SetVisibility(errorPanel, Visibility.Visible);
+                errorPanel.Visibility = Visibility.Visible;
             }
         }
     }
 
     private void Bind_Click(object sender, RoutedEventArgs e)
     {
-        if (StringPairMatcher.MatchStringPair(ObjectStringifier.ObjectToString(wordBox), "") && StringPairMatcher.MatchStringPair(ObjectStringifier.ObjectToString(codeBox), ""))
+        if (wordBox.Text == "" && codeBox.Text == "")
         {
-            wordBox.BorderBrush = ColorConverter.ConvertColor(ObjectStringRelay.RelayObjectFromString("#DA2A14"));
-            codeBox.BorderBrush = ColorConverter.ConvertColor(ObjectStringRelay.RelayObjectFromString("#DA2A14"));
+            wordBox.BorderBrush = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#DA2A14"));
+            codeBox.BorderBrush = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#DA2A14"));
             
-            if(StringPairMatcher.MatchStringPair(StringRelayD.RelayStringOnly("language"), "ug"))
+            if(RegisterTools.Read("language") == "ug")
             {
-                ObjectStringSender.SendObjectString(errorText, "تېلىفون نومۇر كىرگۈزۈڭ");
+                errorText.Text = "تېلىفون نومۇر كىرگۈزۈڭ";
             }
             else
             {
-                ObjectStringSender.SendObjectString(errorText, "请输入手机号");
+                errorText.Text = "请输入手机号";
             }
-            VisibilitySetter.SetVisibility(errorPanel, Visibility.Visible);
+            errorPanel.Visibility = Visibility.Visible;
         }
-        else if (StringPairMatcher.MatchStringPair(ObjectStringifier.ObjectToString(wordBox), ""))
+        else if (wordBox.Text == "")
         {
-            wordBox.BorderBrush = ColorConverter.ConvertColor(ObjectStringRelay.RelayObjectFromString("#DA2A14"));
-            if (StringPairMatcher.MatchStringPair(StringRelayD.RelayStringOnly("language"), "ug"))
+            wordBox.BorderBrush = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#DA2A14"));
+            if (RegisterTools.Read("language") == "ug")
             {
-                ObjectStringSender.SendObjectString(errorText, "تېلىفون نومۇر كىرگۈزۈڭ");
+                errorText.Text = "تېلىفون نومۇر كىرگۈزۈڭ";
             }
             else
             {
-                ObjectStringSender.SendObjectString(errorText, "请输入手机号");
+                errorText.Text = "请输入手机号";
             }
-            VisibilitySetter.SetVisibility(errorPanel, Visibility.Visible);
+            errorPanel.Visibility = Visibility.Visible;
         }
-        else if (StringPairMatcher.MatchStringPair(ObjectStringifier.ObjectToString(codeBox), ""))
+        else if (codeBox.Text == "")
         {
-            codeBox.BorderBrush = ColorConverter.ConvertColor(ObjectStringRelay.RelayObjectFromString("#DA2A14"));
-            if (StringPairMatcher.MatchStringPair(StringRelayD.RelayStringOnly("language"), "ug"))
+            codeBox.BorderBrush = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#DA2A14"));
+            if (RegisterTools.Read("language") == "ug")
             {
-                ObjectStringSender.SendObjectString(errorText, "تېلىفون نومۇر كىرگۈزۈڭ");
+                errorText.Text = "تېلىفون نومۇر كىرگۈزۈڭ";
             }
             else
             {
-                ObjectStringSender.SendObjectString(errorText, "请输入手机号");
+                errorText.Text = "请输入手机号";
             }
-            VisibilitySetter.SetVisibility(errorPanel, Visibility.Visible);
+            errorPanel.Visibility = Visibility.Visible;
         }
         else
         {
             int statusCode = 0;
-            string json = NetRequestSender.SendNetRequest(ObjectStringifier.ObjectToString(wordBox), ref statusCode, NetRequest.Option.BindPhone, ObjectStringifier.ObjectToString(codeBox));
+            string json = NetRequest.getResult(wordBox.Text, ref statusCode, NetRequest.Option.REQUEST_VERIFYPHONE, codeBox.Text);
             if (statusCode == 200)
             {
                 UserDataModel userData = JsonConvert.DeserializeObject<UserDataModel>(json);
-                if (IntRelay.ComputeIntFromObject(userData) == 0)
+                if (userData.error_code == 0)
                 {
-                    StringPairDispatch.EmitPair("Phone", ObjectStringifier.ObjectToString(wordBox));
-                    StringPairDispatch.EmitPair("Token", ObjectProcessor.ProcessValue(userData).access_token);
-                    if (StringPairMatcher.MatchStringPair(StringRelayD.RelayStringOnly("language"), "ug"))
+                    RegisterTools.Write("Phone", wordBox.Text);
+                    RegisterTools.Write("Token", userData.data.access_token);
+                    if (RegisterTools.Read("language") == "ug")
                     {
-                        ToolbarWindow.FloatingPanel.Hint.ShowMessage("تېلىفون نومۇرنى باغلاش مۇۋاپىقىيەتلىك بولدى");
+                        ToolbarWindow.FloatingPanel.messageTip.ShowMessage("تېلىفون نومۇرنى باغلاش مۇۋاپىقىيەتلىك بولدى");
                     }
                     else
                     {
-                        ToolbarWindow.FloatingPanel.Hint.ShowMessage("手机号验证成功");
+                        ToolbarWindow.FloatingPanel.messageTip.ShowMessage("手机号验证成功");
                     }
-                    ObjectSink.Consume(this);
+                    Close();
                 }
-                else if(IntRelay.ComputeIntFromObject(userData) == 40022)
+                else if(userData.error_code == 40022)
                 {
-                    if (StringPairMatcher.MatchStringPair(StringRelayD.RelayStringOnly("language"), "ug"))
+                    if (RegisterTools.Read("language") == "ug")
                     {
-                        ObjectStringSender.SendObjectString(errorText, "تېلىفون نومۇر بىلەن دەلىللەش كودى دۇرۇس ئەمەس");
+                        errorText.Text = "تېلىفون نومۇر بىلەن دەلىللەش كودى دۇرۇس ئەمەس";
                     }
                     else
                     {
-                        ObjectStringSender.SendObjectString(errorText, "手机号与验证码不相符,请验证");
+                        errorText.Text = "手机号与验证码不相符,请验证";
                     }
-                    VisibilitySetter.SetVisibility(errorPanel, Visibility.Visible);
+                    errorPanel.Visibility = Visibility.Visible;
                 }
                 else
                 {
-                    ToolbarWindow.FloatingPanel.Hint.ShowMessage(ObjectToStringDispatch.DescribeAsString(userData));
-                    ObjectSink.Consume(this);
+                    ToolbarWindow.FloatingPanel.messageTip.ShowMessage(userData.error_msg);
+                    Close();
                 }
             }
             else
             {
-                ToolbarWindow.FloatingPanel.Hint.ShowStatus(statusCode);
-                ObjectSink.Consume(this);
+                ToolbarWindow.FloatingPanel.messageTip.ShowError(statusCode);
+                Close();
             }
         }
     }

@@ -1,4 +1,8 @@
+using System.Threading.Tasks;
 using System.Windows;
+using DicBLL;
+using DicCommon;
+using QuanoTix;
 
 /// <summary>
 /// deleteword.xaml 的交互逻辑
@@ -12,32 +16,56 @@ public partial class DeleteWordWindow : Window
     private UyghurDictionaryControl dictionaryControl;
     public DeleteWordWindow(string word, string key)
     {
-        ObjectDispatchLoop.ProcessObject(this);
         InitializeComponent();
         if (App.isLoggedIn == true)
         {
-            userId = StringEncoder.EncodeString(StringRelayD.RelayStringOnly("id"));
+            userId = MyDictionaryLogic.GetDataFile(RegisterTools.Read("id"));
         }
         currentKey = key;
         currentWord = word;
-        ObjectStringSender.SendObjectString(wordText, word);
+        wordText.Text = word;
     }
     public DeleteWordWindow(string word, string key, UyghurDictionaryControl control)
     {
-        ObjectDispatchLoop.ProcessObject(this);
         InitializeComponent();
         if (App.isLoggedIn == true)
         {
-            userId = StringEncoder.EncodeString(StringRelayD.RelayStringOnly("id"));
+            userId = MyDictionaryLogic.GetDataFile(RegisterTools.Read("id"));
         }
         currentKey = key;
         currentWord = word;
-        ObjectStringSender.SendObjectString(wordText, word);
+        wordText.Text = word;
         dictionaryControl = control;
     }
     
     private void word_Delete(object sender, RoutedEventArgs e)
     {
-        ObjectSink.Consume(this);
+        Close();
+    }
+
+    /// <summary>
+    /// 删除：收藏页删云端与本地的收藏，我的词典删词条，然后刷新该页
+    /// </summary>
+    private async void Delete_Click(object sender, RoutedEventArgs e)
+    {
+        if (currentKey == "CollectPage")
+        {
+            int statusCode = 0;
+            string dataFile = CollectLogic.GetDataFile(RegisterTools.Read("id"));
+            if (await Task.Run(() => CollectLogic.DeleteCollect(currentWord, ref statusCode, dataFile)))
+            {
+                ToolbarWindow.FloatingPanel.ExamPage.LoadData();
+            }
+            else
+            {
+                ToolbarWindow.FloatingPanel.messageTip.ShowError(statusCode);
+            }
+        }
+        else if (currentKey == "MyDictionary")
+        {
+            MyDictionaryLogic.DeleteRow(userId, currentWord);
+            ToolbarWindow.FloatingPanel.AccountPage.LoadEntries();
+        }
+        Close();
     }
 }

@@ -6,11 +6,12 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Markup;
-using DicBLL.NetRequest;
+using DicBLL;
+using DicCommon;
 using DicModels;
 using Newtonsoft.Json;
 
-public partial class TranslatePage : Page, IComponentConnector
+public partial class TranslatePage : Page
 {
 	public TranslatePage()
 	{
@@ -34,7 +35,7 @@ public partial class TranslatePage : Page, IComponentConnector
 		{
 			return;
 		}
-		if (StringPredicateHolder.CheckString(StringRelayD.RelayStringOnly("Phone")))
+		if (string.IsNullOrEmpty(RegisterTools.Read("Phone")))
 		{
 			this.bindPhoneWindow = new BindPhoneWindow();
 			this.bindPhoneWindow.Owner = ToolbarWindow.FloatingPanel;
@@ -44,42 +45,42 @@ public partial class TranslatePage : Page, IComponentConnector
 		}
 		if (this.sourceText.Text.Length > 1000)
 		{
-			if (StringPairMatcher.MatchStringPair(StringRelayD.RelayStringOnly("language"), "ug"))
+			if (RegisterTools.Read("language") == "ug")
 			{
-				ToolbarWindow.FloatingPanel.messageTip.卡片_弹窗_出现("خەت سانى چەكلىمىدىن ئېشىپ كەتكەن، خەت سانىنى ئازايتىڭ");
+				ToolbarWindow.FloatingPanel.messageTip.ShowMessage("خەت سانى چەكلىمىدىن ئېشىپ كەتكەن، خەت سانىنى ئازايتىڭ");
 			}
 			else
 			{
-				ToolbarWindow.FloatingPanel.messageTip.卡片_弹窗_出现("字数超过限制，请减少字数");
+				ToolbarWindow.FloatingPanel.messageTip.ShowMessage("字数超过限制，请减少字数");
 			}
 			return;
 		}
 		Button button = 发送者 as Button;
-		ToolbarWindow.FloatingPanel.messageTip.ShowLoading();
+		ToolbarWindow.FloatingPanel.messageTip.ShowHint();
 		button.IsEnabled = false;
 		int httpStatus = 0;
-		string requestText = StringRelayB.RelayStringResult(this.sourceText.Text);
+		string requestText = DictionaryLogic.Filter(this.sourceText.Text);
 		if (requestText != null)
 		{
-			string result = await Task.Run<string>(() => NetRequestSender.SendNetRequest(requestText, ref httpStatus, Option.Translate, ""));
+			string result = await Task.Run<string>(() => NetRequest.getResult(requestText, ref httpStatus, NetRequest.Option.REQUEST_SENTENCE, ""));
 			if (httpStatus == 200)
 			{
 				TranslateDataModel model = JsonConvert.DeserializeObject<TranslateDataModel>(result);
-				if (StringPairMatcher.MatchStringPair(StringRelay.ConvertToString(model), "true"))
+				if (model.success == "true")
 				{
-					this.targetText.Text = ((TranslateDataModel.Data)ObjectTransformDispatch.TransformObject(model)).result;
+					this.targetText.Text = ((TranslateDataModel.Data)model.data).result;
 					this.targetText.IsReadOnly = true;
 					this.stopButton.Visibility = Visibility.Visible;
 					this.speakButton.IsEnabled = true;
 					this.stopButton.IsEnabled = true;
 					this.clearPanel.Visibility = Visibility.Visible;
 				}
-				ToolbarWindow.FloatingPanel.messageTip.HideLoading();
+				ToolbarWindow.FloatingPanel.messageTip.HideHint();
 			}
 			else
 			{
-				ToolbarWindow.FloatingPanel.messageTip.HideLoading();
-				ToolbarWindow.FloatingPanel.messageTip.ShowErrorCode(httpStatus);
+				ToolbarWindow.FloatingPanel.messageTip.HideHint();
+				ToolbarWindow.FloatingPanel.messageTip.ShowError(httpStatus);
 			}
 		}
 		button.IsEnabled = true;
@@ -96,12 +97,12 @@ public partial class TranslatePage : Page, IComponentConnector
 	private void 按钮_复制(object 发送者, RoutedEventArgs by)
 	{
 		Clipboard.SetDataObject(this.targetText.Text);
-		if (StringPairMatcher.MatchStringPair(StringRelayD.RelayStringOnly("language"), "ug"))
+		if (RegisterTools.Read("language") == "ug")
 		{
-			ToolbarWindow.FloatingPanel.messageTip.卡片_弹窗_出现("چاپلاش تاختىسىغا كۆچۈرۈلدى");
+			ToolbarWindow.FloatingPanel.messageTip.ShowMessage("چاپلاش تاختىسىغا كۆچۈرۈلدى");
 			return;
 		}
-		ToolbarWindow.FloatingPanel.messageTip.卡片_弹窗_出现("已复制到粘贴板");
+		ToolbarWindow.FloatingPanel.messageTip.ShowMessage("已复制到粘贴板");
 	}
 
 	private async void 按钮_播放(object 发送者, RoutedEventArgs by)
@@ -110,16 +111,16 @@ public partial class TranslatePage : Page, IComponentConnector
 		string url = "";
 		int httpStatus = 0;
 		string serviceType = button.Tag.ToString();
-		if (StringPairMatcher.MatchStringPair(button.Name, "trumpet_t"))
+		if (button.Name == "stopButton")
 		{
 			this.loadingIcon.Visibility = Visibility.Visible;
 			this.stopButton.Visibility = Visibility.Collapsed;
 			string text = this.sourceText.Text;
-			url = await Task.Run<string>(() => NetRequestSender.SendNetRequest(text, ref httpStatus, Option.Speech, serviceType));
+			url = await Task.Run<string>(() => NetRequest.getResult(text, ref httpStatus, NetRequest.Option.REQUEST_TRUMPET, serviceType));
 			this.loadingIcon.Visibility = Visibility.Collapsed;
 			this.stopButton.Visibility = Visibility.Visible;
 		}
-		else if (StringPairMatcher.MatchStringPair(button.Name, "trumpet_b"))
+		else if (button.Name == "speakButton")
 		{
 			this.speakingIcon.Visibility = Visibility.Visible;
 			this.speakButton.Visibility = Visibility.Collapsed;
@@ -132,7 +133,7 @@ public partial class TranslatePage : Page, IComponentConnector
 			{
 				text = this.targetText.Text;
 			}
-			url = await Task.Run<string>(() => NetRequestSender.SendNetRequest(text, ref httpStatus, Option.Speech, serviceType));
+			url = await Task.Run<string>(() => NetRequest.getResult(text, ref httpStatus, NetRequest.Option.REQUEST_TRUMPET, serviceType));
 			this.speakingIcon.Visibility = Visibility.Collapsed;
 			this.speakButton.Visibility = Visibility.Visible;
 		}
@@ -142,7 +143,7 @@ public partial class TranslatePage : Page, IComponentConnector
 			this.Browser.controls.play();
 			return;
 		}
-		ToolbarWindow.FloatingPanel.messageTip.ShowErrorCode(httpStatus);
+		ToolbarWindow.FloatingPanel.messageTip.ShowError(httpStatus);
 	}
 
 	private void 文本框_已更改(object 发送者, TextChangedEventArgs by)
@@ -169,52 +170,7 @@ public partial class TranslatePage : Page, IComponentConnector
 		}
 	}
 
-	[DebuggerNonUserCode]
-	[GeneratedCode("PresentationBuildTasks", "6.0.0.0")]
-	public void InitializeComponent()
-	{
-		if (this._contentLoaded)
-		{
-			return;
-		}
-		this._contentLoaded = true;
-		Uri resourceLocator = new Uri("/QuanoTix;V1.2.0.0;component/translate.xaml", UriKind.Relative);
-		Application.LoadComponent(this, resourceLocator);
-	}
-
 	public WebHost Browser;
 
 	private BindPhoneWindow bindPhoneWindow;
-
-	internal Button translateButton;
-
-	internal DockPanel headerPanel;
-
-	internal TextBlock titleLabel;
-
-	internal TextBlock subtitleLabel;
-
-	internal Button stopButton;
-
-	internal Image loadingIcon;
-
-	internal Button trumpetButton;
-
-	internal TextBlock placeholderText;
-
-	internal Image trumpetIcon;
-
-	internal TextBox sourceText;
-
-	internal DockPanel clearPanel;
-
-	internal Button speakButton;
-
-	internal Image speakingIcon;
-
-	internal Image targetIcon;
-
-	internal TextBox targetText;
-
-	private bool _contentLoaded;
 }

@@ -1,8 +1,7 @@
 using DicBLL;
 using DicCommon;
-using DicCommon.H;
 using DicModels;
-using Hardcodet.Wpf.TaskbarNotification;
+using H.NotifyIcon;
 using Newtonsoft.Json;
 using System.Security.Cryptography;
 using System.Windows;

@@ -1,8 +1,7 @@
 using DicBLL;
 using DicCommon;
-using DicCommon.H;
 using DicModels;
-using Hardcodet.Wpf.TaskbarNotification;
+using H.NotifyIcon;
 using System;
 using System.Linq;
 using System.Security.Cryptography;
@@ -31,7 +30,6 @@ namespace QuanoTix
 
         public App()
         {
-            ObjectLooper.ProcessObjectLoop(this);
         }
 
         /// <summary>
@@ -53,8 +51,8 @@ namespace QuanoTix
             // Fetches the tray icon declared in App.xaml under the key "Taskbar"; the cast fails
             // if that resource is not a TaskbarIcon.
             taskIcon = (TaskbarIcon)this.FindResource("Taskbar");
-            setLanguage(new LocalDataBLL().Value("language"));
-            MyResourcesHelper.setResourceDictionary(iconDictionary, new Uri("/Resource/IconDictionary.xaml", UriKind.Relative));
+            setLanguage(RegisterTools.Read("language"));
+            iconDictionary.Source = new Uri("/Resource/IconDictionary.xaml", UriKind.Relative);
             base.OnStartup(e);
         }
 
@@ -67,11 +65,11 @@ namespace QuanoTix
             var resourceDictionary = Application.Current.Resources.MergedDictionaries.FirstOrDefault();
             if (language.Equals("zh"))
             {
-                MyResourcesHelper.setResourceDictionary(resourceDictionary, new Uri("Language\\ZhLang.xaml", UriKind.Relative));
+                resourceDictionary.Source = new Uri("Language\\ZhLang.xaml", UriKind.Relative);
             }
             else if (language.Equals("ug"))
             {
-                MyResourcesHelper.setResourceDictionary(resourceDictionary, new Uri("Language\\UgLang.xaml", UriKind.Relative));
+                resourceDictionary.Source = new Uri("Language\\UgLang.xaml", UriKind.Relative);
             }
         }
     }

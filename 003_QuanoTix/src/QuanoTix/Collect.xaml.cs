@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
-using DicCommon.H;
 using DicBLL;
 using Newtonsoft.Json;
 
@@ -25,19 +24,18 @@ namespace QuanoTix
             InitializeComponent();
             if (App.isLoggedIn)
             {
-                // Computed again in LoadData, so this value is only used for the dispatch call.
-                collectData = Version.userId(new LocalDataBLL().Value("id"));
-                StringDispatcher.DispatchString(collectData);
+                // Computed again in LoadData, so this value is only used to make the table.
+                collectData = CollectLogic.GetDataFile(RegisterTools.Read("id"));
+                CollectLogic.CreateDataTable(collectData);
             }
 
             LoadData();
-            collectSortBind();
 
         }
 
         public void LoadData()
         {
-            collectData = Version.userId(new LocalDataBLL().Value("id"));
+            collectData = CollectLogic.GetDataFile(RegisterTools.Read("id"));
 
             if (!App.isLoggedIn)
             {
@@ -48,7 +46,7 @@ namespace QuanoTix
             }
             else
             {
-                List<string> wordIds = new CollectBLL().DataByUserGetWordId(collectData);
+                List<string> wordIds = CollectLogic.GetDateList(collectData);
                 // An empty list is treated like being signed out: the placeholder panel shows and
                 // the items are left as they were.
                 if (wordIds.Count == 0)
@@ -69,7 +67,7 @@ namespace QuanoTix
                     collectTeam.collectList.Tag = wordIds[i];
                     // count is passed by ref and advanced by each entry's list, so numbering
                     // continues across groups.
-                    collectTeam.collectList.ItemsSource = new CollectBLL().DataByWordIdGetList(wordIds[i], ref count, collectData);
+                    collectTeam.collectList.ItemsSource = CollectLogic.SearchByDate(wordIds[i], ref count, collectData);
                     ItemsPanel.Children.Add(collectTeam);
                 }
                 // count starts at 1, so the total saved words is count minus one; with two words
