@@ -29,12 +29,19 @@ public class ServiceJobsTests
     {
         var user = JsonConvert.DeserializeObject<UserDataModel>(Request(code, NetRequest.Option.REQUEST_LOGIN_WECHAT, "", out _));
         RegisterTools.Write("Token", user.data.access_token);
-        bool loggedIn = false, vip = false;
-        long vipEnd = 0;
-        int status = -1;
-        AccountManager.AutoLogon(ref loggedIn, ref vip, ref vipEnd, ref status);
+        Assert.Equal(0, AutoLogon(out bool loggedIn));
         Assert.True(loggedIn);
         return user.data.access_token;
+    }
+
+    private static int AutoLogon(out bool loggedIn)
+    {
+        bool vip = false;
+        long vipEnd = 0;
+        int status = -1;
+        loggedIn = false;
+        AccountManager.AutoLogon(ref loggedIn, ref vip, ref vipEnd, ref status);
+        return status;
     }
 
     [Fact]
@@ -60,11 +67,8 @@ public class ServiceJobsTests
         Assert.Equal(RegisterTools.Read("id"), OpenVipLogic.GetUserInfo(ref status).data.user_info.id);
 
         RegisterTools.Write("Token", "tk-refused");
-        bool loggedIn = false, vip = false;
-        long vipEnd = 0;
-        status = -1;
-        AccountManager.AutoLogon(ref loggedIn, ref vip, ref vipEnd, ref status);
-        Assert.Equal((false, 40001), (loggedIn, status));
+        Assert.Equal(40001, AutoLogon(out bool loggedIn));
+        Assert.False(loggedIn);
         Assert.Equal("", RegisterTools.Read("Token") + RegisterTools.Read("id") + RegisterTools.Read("unionid"));
     }
 
@@ -165,7 +169,9 @@ public class ServiceJobsTests
         var wrong = JsonConvert.DeserializeObject<UserDataModel>(Request("13800000000", NetRequest.Option.REQUEST_VERIFYPHONE, code + "9", out _));
         Assert.Equal(40022, wrong.error_code);
         var bound = JsonConvert.DeserializeObject<UserDataModel>(Request("13800000000", NetRequest.Option.REQUEST_VERIFYPHONE, code, out _));
-        Assert.Equal((0, "13800000000"), (bound.error_code, bound.data.user_info.phone.phone));
+        Assert.Equal(0, bound.error_code);
+        AutoLogon(out _);
+        Assert.Equal("13800000000", RegisterTools.Read("Phone"));
     }
 
     [Fact]
