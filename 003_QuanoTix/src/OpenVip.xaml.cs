@@ -324,7 +324,7 @@ public partial class VipWindow : Window
                         }));
 
                         Thread.Sleep(2000);
-                        SetPayUrl(_vipconf.data.list[RbtIndex(rbtName)].product_id, rbtName);
+                        Dispatcher.Invoke(new System.Action(() => SetPayUrl(_vipconf.data.list[RbtIndex(rbtName)].product_id, rbtName)));
                         break;
                     case 1:
                         Rbt[0] = true;
