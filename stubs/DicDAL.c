@@ -369,8 +369,9 @@ char *checkVIP(const char *token, const char *unused, int *cmd)
 char *tokenAuth(const char *input, const char *language, const char *token, int *cmd)
 {
     char *user = user_of(token);
+    if (!user) return ret(cmd, 200, ERR(40001, "token invalid"));
     free(user);
-    return user ? ret(cmd, 200, ERR(0, "ok")) : ret(cmd, 200, ERR(40001, "token invalid"));
+    return ret(cmd, 200, ERR(0, "ok"));
 }
 
 /* SMS: the code "sent" to the phone is recorded in the state folder. */
@@ -416,8 +417,8 @@ char *getPayUrl(const char *product, const char *token, int *cmd)
 char *orderQuery(const char *trade, const char *token, int *cmd)
 {
     char *user = user_of(token);
-    free(user);
     if (!user) return ret(cmd, 200, ERR(40001, "token invalid"));
+    free(user);
     return ret(cmd, 200, "{\"error_code\":0,\"error_msg\":\"ok\",\"data\":{\"code\":\"\",\"result\":0}}");
 }
 

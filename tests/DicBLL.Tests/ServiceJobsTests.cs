@@ -44,6 +44,18 @@ public class ServiceJobsTests
         return status;
     }
 
+    /// <summary>
+    /// Signs in and starts the account's saved-words table empty.
+    /// </summary>
+    private static string EmptyCollectFile(string code)
+    {
+        SignIn(code);
+        string file = CollectLogic.GetDataFile(RegisterTools.Read("id"));
+        File.Delete(file);
+        CollectLogic.CreateDataTable(file);
+        return file;
+    }
+
     [Fact]
     public void LookupFindsChineseAndUyghurHeadwordsAndNotUnknownWords()
     {
@@ -75,10 +87,7 @@ public class ServiceJobsTests
     [Fact]
     public void SavedWordsAreMirroredPageByPageAndDeletedOnBothSides()
     {
-        SignIn("wechat-code-2");
-        string file = CollectLogic.GetDataFile(RegisterTools.Read("id"));
-        File.Delete(file);
-        CollectLogic.CreateDataTable(file);
+        string file = EmptyCollectFile("wechat-code-2");
         int status = 0;
         for (int i = 0; i < 55; i++)
         {
@@ -106,10 +115,7 @@ public class ServiceJobsTests
     [Fact]
     public void AFailedSyncLeavesTheLocalRowsAsTheyWere()
     {
-        SignIn("wechat-code-3");
-        string file = CollectLogic.GetDataFile(RegisterTools.Read("id"));
-        File.Delete(file);
-        CollectLogic.CreateDataTable(file);
+        string file = EmptyCollectFile("wechat-code-3");
         int status = 0;
         CollectLogic.NewCollect("书", "كىتاب", "shū", ref status, file);
 

@@ -37,7 +37,7 @@ namespace DicCommon
         public int InsertFullTable(string table, string[] values)
         {
             SQLiteCommand command = Command("INSERT INTO " + table + " VALUES (" + string.Join(", ", values.Select((v, i) => "@v" + i)) + ")");
-            Bind(command, "@v", values);
+            Bind(command, values);
             return command.ExecuteNonQuery();
         }
 
@@ -51,7 +51,7 @@ namespace DicCommon
         public int UpdateFullRow(string table, string[] cols, string[] values, string keyCol, string keyValue, string op)
         {
             SQLiteCommand command = Command("UPDATE " + table + " SET " + string.Join(", ", cols.Select((c, i) => c + " = @v" + i)) + " WHERE " + keyCol + " " + op + " @key");
-            Bind(command, "@v", values);
+            Bind(command, values);
             command.Parameters.AddWithValue("@key", keyValue);
             return command.ExecuteNonQuery();
         }
@@ -95,11 +95,11 @@ namespace DicCommon
             return command;
         }
 
-        private static void Bind(SQLiteCommand command, string prefix, string[] values)
+        private static void Bind(SQLiteCommand command, string[] values)
         {
             for (int i = 0; i < values.Length; i++)
             {
-                command.Parameters.AddWithValue(prefix + i, values[i]);
+                command.Parameters.AddWithValue("@v" + i, values[i]);
             }
         }
     }
