@@ -42,7 +42,7 @@ public partial class AccountPage : Page
         {
             //词典id
             id = CommonConvert.getString(RegisterTools.Read("id"));
-            // The word table is made once per page construction, before the entries are loaded.
+            // LoadEntries makes the word table too, so an account signed in later gets its own.
             MyDictionaryLogic.CreateDataTable(MyDictionaryLogic.GetDataFile(id));
             LoadEntries();
         }
@@ -67,6 +67,7 @@ public partial class AccountPage : Page
         #region 独立部署
         else
         {
+            MyDictionaryLogic.CreateDataTable(MyDictionaryLogic.GetDataFile(id));
             this.list = (List<DicModels.MyDictionaryDataModel>)MyDictionaryLogic.GetAllData(MyDictionaryLogic.GetDataFile(id));
             if (this.list.Count > 0)
             {

@@ -24,7 +24,7 @@ namespace QuanoTix
             InitializeComponent();
             if (App.isLoggedIn)
             {
-                // Computed again in LoadData, so this value is only used to make the table.
+                // LoadData computes it again and makes the table too, so a later sign-in gets its table.
                 collectData = CollectLogic.GetDataFile(RegisterTools.Read("id"));
                 CollectLogic.CreateDataTable(collectData);
             }
@@ -46,6 +46,7 @@ namespace QuanoTix
             }
             else
             {
+                CollectLogic.CreateDataTable(collectData);
                 List<string> wordIds = CollectLogic.GetDateList(collectData);
                 // An empty list is treated like being signed out: the placeholder panel shows and
                 // the items are left as they were.
