@@ -499,10 +499,16 @@ public partial class MainWindow : Window
     /// <summary>
     /// 后台自动登录，然后显示头像或登录按钮
     /// </summary>
-    public async void RefreshLoginAsync()
+    public async Task RefreshLoginAsync()
     {
         int statusCode = -1;
         await Task.Run(() => AccountManager.AutoLogon(ref App.isLoggedIn, ref App.isUpdateChecked, ref App.lastCheckTicks, ref statusCode));
+        // AutoLogon only raises the flags; a failed sign-in has cleared the account, so lower them.
+        if (statusCode != 0)
+        {
+            App.isLoggedIn = false;
+            App.isUpdateChecked = false;
+        }
         this.AvatarImage.Visibility = App.isLoggedIn ? Visibility.Visible : Visibility.Collapsed;
         this.LoginButton.Visibility = App.isLoggedIn ? Visibility.Collapsed : Visibility.Visible;
         if (App.isLoggedIn)

@@ -39,7 +39,8 @@ public partial class WeChatLoginWindow : Window
         if (user != null && user.error_code == 0)
         {
             RegisterTools.Write("Token", user.data.access_token);
-            ToolbarWindow.FloatingPanel.RefreshLoginAsync();
+            // Waited for, so that the main window's activation after Close syncs the saved words.
+            await ToolbarWindow.FloatingPanel.RefreshLoginAsync();
         }
         else
         {
