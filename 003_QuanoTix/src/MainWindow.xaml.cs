@@ -126,7 +126,12 @@ public partial class MainWindow : Window
     private void CloseButton_Click(object sender, RoutedEventArgs e)
     {
         this.Close();
-        // Clears the toolbar's static reference to the floating panel after this window closes.
+    }
+
+    private void MainWindow_Closed(object sender, EventArgs e)
+    {
+        // Clears the toolbar's static reference to the floating panel after this window closes,
+        // whatever closed it.
         ToolbarWindow.FloatingPanel = null;
     }
     /// <summary>
