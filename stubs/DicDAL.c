@@ -5,7 +5,7 @@
  * in DicDAL.data/ beside this library (a file of the same name in the state folder wins); saved words,
  * tokens, SMS codes and bound phones are kept in the state folder, $DICDAL_STATE (default: the current
  * folder). Sign-in, SMS, billing, translation, speech and OCR are plain stand-ins computed from their
- * input; billing always answers unpaid. No network is used. */
+ * input; billing always answers unpaid, SMS refuses a number that is not 11 digits. No network is used. */
 #define _GNU_SOURCE
 #include <dlfcn.h>
 #include <limits.h>
@@ -374,11 +374,18 @@ char *tokenAuth(const char *input, const char *language, const char *token, int 
     return ret(cmd, 200, ERR(0, "ok"));
 }
 
+/* A mobile number is 11 digits; the SMS service refuses anything else. */
+static int bad_phone(const char *phone)
+{
+    return strlen(phone) != 11 || strspn(phone, "0123456789") != 11;
+}
+
 /* SMS: the code "sent" to the phone is recorded in the state folder. */
 char *getSMS(const char *phone, const char *token, int *cmd)
 {
     char *user = user_of(token), name[64], code[8];
     if (!user) return ret(cmd, 200, ERR(40001, "token invalid"));
+    if (bad_phone(phone)) { free(user); return ret(cmd, 200, ERR(422, "invalid phone")); }
     snprintf(name, sizeof name, "sms_%s", phone);
     snprintf(code, sizeof code, "%04lu", hash(phone) % 10000);
     write_state(name, code, "w");
@@ -390,6 +397,7 @@ char *verifyPhone(const char *phone, const char *code, const char *token, int *c
 {
     char *user = user_of(token), name[64], *sent;
     if (!user) return ret(cmd, 200, ERR(40001, "token invalid"));
+    if (bad_phone(phone)) { free(user); return ret(cmd, 200, ERR(422, "invalid phone")); }
     snprintf(name, sizeof name, "sms_%s", phone);
     sent = read_state(name);
     char *s;
