@@ -53,7 +53,8 @@ public partial class DynamicValue
                     // Unsigned mode widens without the sign. For example, -2 becomes 4294967294.
                     return unsigned ? (Int64)(uint)aim : (Int64)aim;
                 case TypeCode.UInt64:
-                    return unsigned ? (uint)aim : checked((uint)aim);
+                    // Unsigned mode zero-extends through uint; signed mode throws for a negative aim.
+                    return unsigned ? (ulong)(uint)aim : checked((ulong)aim);
                 case TypeCode.Double:
                     // In unsigned mode, aim is read as uint first. For example, -1 becomes
                     // 4294967295.0.

@@ -212,7 +212,8 @@ public partial class DynamicValue
 
         public override unsafe void* ToPointer()
         {
-            return Pointer.Unbox(boxedValue);
+            // A null box stands for address zero (see WrapBoxed).
+            return boxedValue != null ? Pointer.Unbox(boxedValue) : null;
         }
 
         public override object ConvertTo(Type type, bool checkOverflow)

@@ -6,8 +6,8 @@ public partial class DynamicValue {
 	private void DecodeBoxedValue() {
 		Type type = ResolveType(this.reader.ReadInt());
 		object value = this.evalStack.RemoveLast().GetValue();
-		// Unboxing null throws, as for a real unbox.
-		if (value == null) {
+		// Unboxing null to a value type throws, as for a real unbox.
+		if (value == null && type.IsValueType) {
 			throw new NullReferenceException();
 		}
 		// A value type must match the boxed runtime type exactly; an int boxed as long is rejected
@@ -57,8 +57,11 @@ public partial class DynamicValue {
 				this.evalStack.Append(new DoubleValue((double)value));
 				return;
 		}
-		// Reference types outside the primitive type codes cannot be unboxed here.
-		throw new InvalidCastException();
+		// For a reference type the unbox is a cast: null or an instance of the type passes.
+		if (value != null && !type.IsInstanceOfType(value)) {
+			throw new InvalidCastException();
+		}
+		this.evalStack.Append(new ObjectValue(value));
 	}
 
 	private void DecodeConvertedValue() {
@@ -227,10 +230,10 @@ public partial class DynamicValue {
 				return true;
 			}
 			else if (method.Name.Equals("GetValueOrDefault", StringComparison.Ordinal)) {
-				// With no value, a default of the underlying type is built, for example 0 for
-				// int?.
+				// With no value, the overload's fallback argument is returned, or else a default
+				// of the underlying type, for example 0 for int?.
 				if (instance == null) {
-					instance = Activator.CreateInstance(Nullable.GetUnderlyingType(method.DeclaringType));
+					instance = arguments != null && arguments.Length > 0 ? arguments[0] : Activator.CreateInstance(Nullable.GetUnderlyingType(method.DeclaringType));
 				}
 
 				result = instance;

@@ -65,6 +65,10 @@ public class ServiceJobsTests
         Assert.Equal("书", DictionaryLogic.getData("كىتاب", ref status, "ug").data[0].data.chinese);
         Assert.Null(DictionaryLogic.getData("不存在", ref status, "ch"));
         Assert.Equal(0, status);
+
+        File.WriteAllText(Path.Combine(state, "dictionary.tsv"), "空\tبوش\t[]\n");
+        Assert.Null(DictionaryLogic.getData("空", ref status, "ch"));
+        Assert.Equal(0, status);
     }
 
     [Fact]
@@ -82,6 +86,13 @@ public class ServiceJobsTests
         Assert.Equal(40001, AutoLogon(out bool loggedIn));
         Assert.False(loggedIn);
         Assert.Equal("", RegisterTools.Read("Token") + RegisterTools.Read("id") + RegisterTools.Read("unionid"));
+
+        // With no token stored, a caller's status of 0 does not sign in.
+        bool vip = false;
+        long vipEnd = 0;
+        status = 0;
+        AccountManager.AutoLogon(ref loggedIn, ref vip, ref vipEnd, ref status);
+        Assert.False(loggedIn);
     }
 
     [Fact]
@@ -118,6 +129,11 @@ public class ServiceJobsTests
         string file = EmptyCollectFile("wechat-code-3");
         int status = 0;
         CollectLogic.NewCollect("书", "كىتاب", "shū", ref status, file);
+
+        // A saved word the table cannot take (updated_at too short) fails the whole sync.
+        File.AppendAllText(Path.Combine(state, "collect_" + RegisterTools.Read("id")), "词\tسۆز\tcí\t2026\n");
+        Assert.False(CollectLogic.LocalDataSync(file, ref status));
+        Assert.True(CollectLogic.CheckWord("书", file));
 
         RegisterTools.Write("Token", "tk-refused");
         Assert.False(CollectLogic.LocalDataSync(file, ref status));

@@ -44,13 +44,14 @@ namespace DicBLL
         }
 
         /// <summary>
-        /// statusCode is non-zero when GetUserInfo fails or finds no token. In that case every
-        /// stored account key is cleared, so the next start does not retry a stale token.
+        /// Signs in only when GetUserInfo returns an account with status 0. When it fails or finds
+        /// no token, every stored account key is cleared, so the next start does not retry a stale
+        /// token; with no token statusCode stays as the caller passed it.
         /// </summary>
         public static void AutoLogon(ref bool loginState, ref bool vipState, ref long vipEndStamp, ref int statusCode)
         {
             var userInfo = AccountManager.GetUserInfo(ref statusCode);
-            if (statusCode == 0)
+            if (userInfo != null && statusCode == 0)
             {
                 AccountManager.Login(userInfo, ref loginState, ref vipState, ref vipEndStamp);
             }
@@ -108,7 +109,7 @@ namespace DicBLL
         /// <returns></returns>
         public static byte[] GetAvatarStream(string url)
         {
-            WebClient wc = new WebClient();                                 //实例化WebClient
+            using WebClient wc = new WebClient();                           //实例化WebClient
             // Sets the TLS version for the whole process, not just this client, and must happen
             // before the download starts.
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;

@@ -77,27 +77,37 @@ namespace DicBLL
                         }
                         else
                         {
-                            // On an HTTP failure collectData still holds the previous page's
-                            // response, so its status is reported rather than the HTTP code.
-                            statusCode = collectData.error_code;
+                            // On an HTTP failure the HTTP code is reported as it is.
                             return false;
                         }
                     }
 
                     sql = new SqLiteHelper("data source=" + dataFile);
-                    // 清空数据库
-                    sql.ExecuteNonQuery("DELETE FROM Collect");
-                    sql.ExecuteNonQuery("BEGIN TRANSACTION");
-                    // 插入拉取的数据
-                    for (int i = serverData.Count - 1; i >= 0; i--)
+                    try
                     {
-                         // updated_at is cut to its first 10 characters, the date part, so it can
-                         // be grouped by day. Shorter values would throw.
-                         sql.InsertFullTable("Collect", new string[] { serverData[i].chinese, serverData[i].uyghur , serverData[i].pinyin, serverData[i].updated_at.Substring(0, 10) });
+                        sql.ExecuteNonQuery("BEGIN TRANSACTION");
+                        // 清空数据库
+                        sql.ExecuteNonQuery("DELETE FROM Collect");
+                        // 插入拉取的数据
+                        for (int i = serverData.Count - 1; i >= 0; i--)
+                        {
+                             // updated_at is cut to its first 10 characters, the date part, so it
+                             // can be grouped by day. Shorter values throw, and the whole sync is
+                             // rolled back.
+                             sql.InsertFullTable("Collect", new string[] { serverData[i].chinese, serverData[i].uyghur , serverData[i].pinyin, serverData[i].updated_at.Substring(0, 10) });
+                        }
+                        sql.ExecuteNonQuery("COMMIT TRANSACTION");
+                        return true;
                     }
-                    sql.ExecuteNonQuery("COMMIT TRANSACTION");
-                    sql.Util_Close();
-                    return true;
+                    catch (Exception)
+                    {
+                        sql.ExecuteNonQuery("ROLLBACK TRANSACTION");
+                        return false;
+                    }
+                    finally
+                    {
+                        sql.Util_Close();
+                    }
                 }
                 else if(collectData.error_code == 0 && collectData.data.total == 0)
                 {

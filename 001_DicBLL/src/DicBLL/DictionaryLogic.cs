@@ -35,9 +35,8 @@ namespace DicBLL
                     {
                         result = HandleResult(result);
                         var data = JsonConvert.DeserializeObject<DictionaryDataModel>(result);
-                        // Only the first entry is checked. An empty data array would throw here
-                        // rather than return null.
-                        if (String.IsNullOrEmpty(data.data[0].data.chinese))
+                        // Only the first entry is checked; an empty data array is not found too.
+                        if (data.data.Count == 0 || String.IsNullOrEmpty(data.data[0].data.chinese))
                         {
                             statusCode = 0;
                             return null;

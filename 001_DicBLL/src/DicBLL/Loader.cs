@@ -55,8 +55,8 @@ namespace DicBLL
         public static void DownloadFile(string URL, string filename)
         {
             HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(URL);
-            WebResponse webResponse = httpWebRequest.GetResponse();
-            Stream stream = webResponse.GetResponseStream();
+            using WebResponse webResponse = httpWebRequest.GetResponse();
+            using Stream stream = webResponse.GetResponseStream();
             Stream fs = new FileStream(filename, FileMode.Create);
             try
             {
@@ -116,19 +116,22 @@ namespace DicBLL
             try
             {
                 string tempDir = Path.Combine(dir, "temp");
-                if (!Directory.Exists(tempDir))
+                // Files left by an update that stopped part-way are cleared, or extraction would
+                // throw on them.
+                if (Directory.Exists(tempDir))
                 {
-                    Directory.CreateDirectory(tempDir);
+                    Directory.Delete(tempDir, true);
                 }
+                Directory.CreateDirectory(tempDir);
                 ZipFile.ExtractToDirectory(zipfile, tempDir);
                 if (Directory.Exists(Path.Combine(tempDir, "SeriesApp")))
                 {
                     tempDir = Path.Combine(tempDir, "SeriesApp");
                 }
-                updateDir(tempDir, dir);
+                bool copied = updateDir(tempDir, dir);
                 File.Delete(zipfile);
                 Directory.Delete(Path.Combine(dir, "temp"), true);
-                return true;
+                return copied;
             }
             catch (Exception)
             {
@@ -137,12 +140,13 @@ namespace DicBLL
         }
 
         /// <summary>
-        /// 解压更新
+        /// 解压更新：一个文件复制失败时其余文件照常复制，返回 false
         /// </summary>
         /// <param name="sourceDir"></param>
         /// <param name="targetDir"></param>
-        private static void updateDir(string sourceDir, string targetDir)
+        private static bool updateDir(string sourceDir, string targetDir)
         {
+            bool copied = true;
             try
             {
                 if (!Directory.Exists(targetDir))
@@ -159,19 +163,20 @@ namespace DicBLL
                     }
                     catch (Exception)
                     {
-
+                        copied = false;
                     }
                 }
                 string[] directories = Directory.GetDirectories(sourceDir);
                 foreach (var directory in directories)
                 {
-                    updateDir(directory, targetDir + "\\" + Path.GetFileName(directory));
+                    copied &= updateDir(directory, targetDir + "\\" + Path.GetFileName(directory));
                 }
-
+                return copied;
             }
             catch (Exception Ex)
             {
                 MessageBox.Show(Ex.ToString());
+                return false;
             }
         }
     }

@@ -189,7 +189,7 @@ namespace DicBLL
         public static string GetDataFile(string id)
         {
             string DBFile = AppDomain.CurrentDomain.BaseDirectory + "Data\\";
-            DBFile = DBFile + Convert.ToBase64String(EnvFunc.StringEncoding(EnvFunc.GetMachine("id"))) + ".db";
+            DBFile = DBFile + Convert.ToBase64String(EnvFunc.StringEncoding(id)) + ".db";
             return DBFile;
         }
     }

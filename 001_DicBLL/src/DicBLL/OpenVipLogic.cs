@@ -69,7 +69,7 @@ namespace DicBLL
             {
                 int w = Matrix.Width;
                 int h = Matrix.Height;
-                System.Drawing.Bitmap qrcodeBitMap = new System.Drawing.Bitmap(w, h);
+                using System.Drawing.Bitmap qrcodeBitMap = new System.Drawing.Bitmap(w, h);
                 for (int y = 0; y < h; y++)
                 {
                     for (int x = 0; x < w; x++)
