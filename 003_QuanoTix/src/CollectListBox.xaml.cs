@@ -34,6 +34,10 @@ public partial class CollectListControl : UserControl
 	private void 点击_列表项(object 发送者, MouseButtonEventArgs e)
 	{
 		CollectDataModel.Data.DataList item = (CollectDataModel.Data.DataList)((ListBox)发送者).SelectedItem;
+		if (item == null)
+		{
+			return;
+		}
 		ToolbarWindow.FloatingPanel.NavHomeRadio.IsChecked = new bool?(true);
 		ToolbarWindow.FloatingPanel.HomePage.searchBox.Text = item.chinese;
 		ToolbarWindow.FloatingPanel.HomePage.qrCodeImage.RaiseEvent(new RoutedEventArgs(ButtonBase.ClickEvent));

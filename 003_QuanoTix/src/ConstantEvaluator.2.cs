@@ -158,14 +158,14 @@ public partial class ConstantEvaluator
                     }
                     case TypeCode.UInt64:
                     {
-                        uint result11;
+                        ulong result11;
                         if (isUnsigned)
                         {
-                            result11 = (uint)this.intValue;
+                            result11 = (ulong)(uint)this.intValue;
                         }
                         else
                         {
-                            result11 = checked((uint)this.intValue);
+                            result11 = checked((ulong)this.intValue);
                         }
                         return result11;
                     }

@@ -519,14 +519,16 @@ public partial class ConstantEvaluator {
         }
 
         /// <summary>
-        /// Pointer.Unbox throws unless the payload is a System.Reflection.Pointer.
+        /// A null payload is a zero pointer; any other payload must be a System.Reflection.Pointer,
+        /// or Pointer.Unbox throws.
         /// </summary>
         public unsafe override void* ToPointer() {
-            return Pointer.Unbox(payload);
+            return payload != null ? Pointer.Unbox(payload) : null;
         }
 
         public override bool ToBoolean() {
-            return payload != null;
+            // The address decides, so a zero pointer reads as false.
+            return inner.ToBoolean();
         }
 
         public override nint AsIntPtr() {

@@ -74,7 +74,7 @@ public partial class ConstantEvaluator
     /// </summary>
     private sealed class ArgumentConverter : IDisposable
     {
-        private List<GCHandle> mList;
+        private List<GCHandle> mList = new List<GCHandle>();
 
         public void Dispose()
         {

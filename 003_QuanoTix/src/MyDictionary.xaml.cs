@@ -198,6 +198,8 @@ public partial class AccountPage : Page
                 this.SecondPageButton.Content = this.num_index - 2;
                 this.FirstPageButton.Content = this.num_index - 3;
                 this.FourthPageButton.IsChecked = true;
+                // Already checked, the button raises no Checked, so the last page is loaded here.
+                this.EntryList.ItemsSource = MyDictionaryLogic.ReadTableData(this.list, 14, this.num_index, index = this.num_index);
             }
             else
             {
@@ -222,6 +224,8 @@ public partial class AccountPage : Page
             this.ThirdPageButton.Content = 3;
             this.FourthPageButton.Content = 4;
             this.FirstPageButton.IsChecked = true;
+            // Already checked, the button raises no Checked, so page 1 is loaded here.
+            this.EntryList.ItemsSource = MyDictionaryLogic.ReadTableData(this.list, 14, this.num_index, index = 1);
         }
     }
     /// <summary>

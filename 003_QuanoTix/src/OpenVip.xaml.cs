@@ -262,16 +262,17 @@ public partial class VipWindow : Window
                 {
                     QrCodeImage.Source = bmp;
                     QrCodeImage.Visibility = Visibility.Visible;
-                    _radioButton1.IsEnabled = true;
-                    _radioButton2.IsEnabled = true;
-                    _radioButton3.IsEnabled = true;
-                    _radioButton4.IsEnabled = true;
                 }));
 
                 Rbt[RbtIndex(rbtName)] = false;
                 GetPayOrderInfo(_payUrl.data.out_trade_no, rbtName);
             }
         });
+        // 取码失败时同样恢复单选框
+        _radioButton1.IsEnabled = true;
+        _radioButton2.IsEnabled = true;
+        _radioButton3.IsEnabled = true;
+        _radioButton4.IsEnabled = true;
     }
     /// <summary>
     /// 设置图片为过期二维码
