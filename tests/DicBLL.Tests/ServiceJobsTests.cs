@@ -34,11 +34,10 @@ public class ServiceJobsTests
         return user.data.access_token;
     }
 
-    private static int AutoLogon(out bool loggedIn)
+    private static int AutoLogon(out bool loggedIn, int status = -1)
     {
         bool vip = false;
         long vipEnd = 0;
-        int status = -1;
         loggedIn = false;
         AccountManager.AutoLogon(ref loggedIn, ref vip, ref vipEnd, ref status);
         return status;
@@ -88,10 +87,7 @@ public class ServiceJobsTests
         Assert.Equal("", RegisterTools.Read("Token") + RegisterTools.Read("id") + RegisterTools.Read("unionid"));
 
         // With no token stored, a caller's status of 0 does not sign in.
-        bool vip = false;
-        long vipEnd = 0;
-        status = 0;
-        AccountManager.AutoLogon(ref loggedIn, ref vip, ref vipEnd, ref status);
+        AutoLogon(out loggedIn, 0);
         Assert.False(loggedIn);
     }
 
