@@ -2,6 +2,7 @@ using DicBLL;
 using DicCommon;
 using DicModels;
 using H.NotifyIcon;
+using Newtonsoft.Json;
 using System;
 using System.Linq;
 using System.Security.Cryptography;
