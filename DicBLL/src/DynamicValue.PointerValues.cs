@@ -4,9 +4,9 @@ using System.Threading;
 
 public partial class DynamicValue
 {
-    private sealed partial class ArrayOperation : AccessorBase
+    private sealed partial class PointerValue : AccessorBase
     {
-        public ArrayOperation(object value, Type type)
+        public PointerValue(object value, Type type)
         {
             boxedValue = value;
             targetType = type;
@@ -18,7 +18,7 @@ public partial class DynamicValue
             // Either operand may be the pointer; the other is the integer offset. Both are read
             // through the same integer width, so a pointer operand yields its address via
             // innerValue.
-            ArrayOperation pointer = (x as ArrayOperation) ?? (ArrayOperation)y;
+            PointerValue pointer = (x as PointerValue) ?? (PointerValue)y;
             IntPtr address;
             // The width follows the pointer's own type code, not IntPtr.Size, so a 32-bit pointer
             // is added in 32 bits even on a 64-bit process.
@@ -64,14 +64,14 @@ public partial class DynamicValue
             void* raw = address.ToPointer();
             // The result keeps the element type of the pointer operand, so pointer plus offset
             // stays a pointer of the same type.
-            return new ArrayOperation(Pointer.Box(raw, pointer.GetValueType()), pointer.GetValueType());
+            return new PointerValue(Pointer.Box(raw, pointer.GetValueType()), pointer.GetValueType());
         }
 
         public static StackValue ComparePointers(StackValue x, StackValue y, bool isUnsigned)
         {
             // The result is a flag value, not -1/0/1: 1 for equal, 4 for left below right, 32 for
             // left above right.
-            ArrayOperation pointer = (x as ArrayOperation) ?? (ArrayOperation)y;
+            PointerValue pointer = (x as PointerValue) ?? (PointerValue)y;
             int flags;
             if (pointer.GetTypeCode() == TypeCode.UInt32)
             {
@@ -109,7 +109,7 @@ public partial class DynamicValue
         {
             // Subtraction has the same operand rules as AddPointer; the difference is again boxed
             // as a pointer of the pointer operand's type, not as a plain integer.
-            ArrayOperation pointer = (x as ArrayOperation) ?? (ArrayOperation)y;
+            PointerValue pointer = (x as PointerValue) ?? (PointerValue)y;
             IntPtr address;
             if (pointer.GetTypeCode() == TypeCode.UInt32)
             {
@@ -148,7 +148,7 @@ public partial class DynamicValue
                 address = new IntPtr(difference);
             }
             void* raw = address.ToPointer();
-            return new ArrayOperation(Pointer.Box(raw, pointer.GetValueType()), pointer.GetValueType());
+            return new PointerValue(Pointer.Box(raw, pointer.GetValueType()), pointer.GetValueType());
         }
 
         /// <summary>
@@ -227,7 +227,7 @@ public partial class DynamicValue
         }
     }
 
-    private sealed partial class HandleHolder : AccessorBase
+    private sealed partial class StructValue : AccessorBase
     {
         private object fieldValue;
 
@@ -250,7 +250,7 @@ public partial class DynamicValue
                     field.SetValue(copy, field.GetValue(fieldValue));
                 }
             }
-            return new HandleHolder(copy);
+            return new StructValue(copy);
         }
 
         public override void SetValue(object value)
@@ -275,14 +275,14 @@ public partial class DynamicValue
         }
     }
 
-    private sealed partial class ArrayEntry : AccessorBase
+    private sealed partial class ArrayValue : AccessorBase
     {
         private Array elements;
 
         public override StackValue Normalize()
         {
             // The new entry refers to the same array instance; elements are not copied.
-            return new ArrayEntry(elements);
+            return new ArrayValue(elements);
         }
 
         public override bool ToBoolean()

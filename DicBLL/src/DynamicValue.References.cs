@@ -125,10 +125,10 @@ public partial class DynamicValue {
             this.Target = target;
         }
     }
-    private sealed class ArrayArgument : DynamicValue.SettableValueBase {
+    private sealed class ArrayElementStore : DynamicValue.SettableValueBase {
         private int Index;
         private Array Array;
-        public override DynamicValue.StackValue Normalize() { return new DynamicValue.ArrayArgument(this.Array, Index); }
+        public override DynamicValue.StackValue Normalize() { return new DynamicValue.ArrayElementStore(this.Array, Index); }
         public override void SetValue(object value) {
             // Array.SetValue does not widen or narrow primitives, so the value is first converted
             // to the element's own type. Convert throws OverflowException when it does not fit.
@@ -160,7 +160,7 @@ public partial class DynamicValue {
             if (element is ValueType)
                 this.SetValue(element);
         }
-        public ArrayArgument(Array array, int index) {
+        public ArrayElementStore(Array array, int index) {
             this.Array = array;
             this.Index = index;
         }

@@ -51,7 +51,7 @@ public partial class DynamicValue {
 				this.evalStack.Append(new ULongValue((ulong)value));
 				return;
 			case TypeCode.Single:
-				this.evalStack.Append(new BranchOperation((float)value));
+				this.evalStack.Append(new FloatValue((float)value));
 				return;
 			case TypeCode.Double:
 				this.evalStack.Append(new DoubleValue((double)value));
@@ -143,7 +143,7 @@ public partial class DynamicValue {
 				this.evalStack.Append(LongValue.Negate(value));
 				return;
 			case TypeCode.Single:
-				this.evalStack.Append(BranchOperation.Negate(value));
+				this.evalStack.Append(FloatValue.Negate(value));
 				return;
 			case TypeCode.Double:
 				this.evalStack.Append(DoubleValue.Negate(value));
@@ -193,13 +193,13 @@ public partial class DynamicValue {
 				return;
 			case TypeCode.UInt32:
 			case TypeCode.UInt64:
-				this.evalStack.Append(ArrayOperation.SubtractPointer(left, right, secondFlag, firstFlag));
+				this.evalStack.Append(PointerValue.SubtractPointer(left, right, secondFlag, firstFlag));
 				return;
 			case TypeCode.Int64:
 				this.evalStack.Append(LongValue.Subtract(left, right, secondFlag, firstFlag));
 				return;
 			case TypeCode.Single:
-				this.evalStack.Append(BranchOperation.Subtract(left, right, secondFlag, firstFlag));
+				this.evalStack.Append(FloatValue.Subtract(left, right, secondFlag, firstFlag));
 				return;
 			case TypeCode.Double:
 				this.evalStack.Append(DoubleValue.Subtract(left, right, secondFlag, firstFlag));

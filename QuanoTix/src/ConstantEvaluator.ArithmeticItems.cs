@@ -4,7 +4,7 @@ using System.Security.Cryptography;
 
 public partial class ConstantEvaluator
 {
-    private sealed partial class ArrayHolder : Convertible
+    private sealed partial class Int32Item : Convertible
     {
         public override object ConvertTo(Type type, bool isUnsigned)
         {
@@ -209,11 +209,11 @@ public partial class ConstantEvaluator
                 // Besides a zero divisor, int.MinValue / -1 throws OverflowException on .NET.
                 num = m2 / num2;
             }
-            return new ArrayHolder(num);
+            return new Int32Item(num);
         }
     }
 
-    private sealed partial class ConversionOps : Convertible
+    private sealed partial class Int64Item : Convertible
     {
         private long longValue;
 
@@ -235,7 +235,7 @@ public partial class ConstantEvaluator
                 // result is 0.
                 num2 = n4 % n5;
             }
-            return new ConversionOps(num2);
+            return new Int64Item(num2);
         }
 
         public override nuint ToUIntPtr()
@@ -295,7 +295,7 @@ public partial class ConstantEvaluator
                     v = 16;
                 }
             }
-            return new ArrayHolder(v);
+            return new Int32Item(v);
         }
 
         public static StackItem Divide(StackItem left, StackItem right, bool isUnsigned)
@@ -313,7 +313,7 @@ public partial class ConstantEvaluator
                 long n4 = right.ToInt64();
                 num = n3 / n4;
             }
-            return new ConversionOps(num);
+            return new Int64Item(num);
         }
 
         public static StackItem ShiftRight(StackItem left, StackItem right, bool isUnsigned)
@@ -324,12 +324,12 @@ public partial class ConstantEvaluator
                 int num = right.ToInt32();
                 // The shift count is masked to 0..63, so a count of 65 shifts by 1. Unsigned mode
                 // shifts zeros in: -8 >> 1 gives 0x7FFFFFFFFFFFFFFC.
-                return new ConversionOps((long)(n >> (num & 63)));
+                return new Int64Item((long)(n >> (num & 63)));
             }
             long num3 = left.ToInt64();
             int num4 = right.ToInt32();
             // Signed mode keeps the sign bit: -8 >> 1 gives -4.
-            return new ConversionOps(num3 >> (num4 & 63));
+            return new Int64Item(num3 >> (num4 & 63));
         }
 
         public static StackItem Subtract(StackItem left, StackItem right, bool checkOverflow, bool isUnsigned)
@@ -365,7 +365,7 @@ public partial class ConstantEvaluator
                     num = n2 - m2;
                 }
             }
-            return new ConversionOps(num);
+            return new Int64Item(num);
         }
 
         public static StackItem Multiply(StackItem left, StackItem right, bool checkOverflow, bool isUnsigned)
@@ -401,7 +401,7 @@ public partial class ConstantEvaluator
                     num = n3 * n4;
                 }
             }
-            return new ConversionOps(num);
+            return new Int64Item(num);
         }
 
         public static StackItem ShiftLeft(StackItem left, StackItem right)
@@ -410,7 +410,7 @@ public partial class ConstantEvaluator
             int num = right.ToInt32();
             // Same 0..63 mask as the right shifts; left shifts are identical for signed and
             // unsigned values.
-            return new ConversionOps(n << (num & 63));
+            return new Int64Item(n << (num & 63));
         }
 
         public override ulong ToUInt64()
@@ -474,7 +474,7 @@ public partial class ConstantEvaluator
 
         public static StackItem BitwiseOr(StackItem left, StackItem right)
         {
-            return new ConversionOps(left.ToInt64() | right.ToInt64());
+            return new Int64Item(left.ToInt64() | right.ToInt64());
         }
 
         public override ushort ToUInt16()
@@ -489,13 +489,13 @@ public partial class ConstantEvaluator
 
         public static StackItem BitwiseAnd(StackItem left, StackItem right)
         {
-            return new ConversionOps(left.ToInt64() & right.ToInt64());
+            return new Int64Item(left.ToInt64() & right.ToInt64());
         }
 
         public static StackItem Negate(StackItem value)
         {
             // Unchecked negation leaves long.MinValue unchanged.
-            return new ConversionOps(-value.ToInt64());
+            return new Int64Item(-value.ToInt64());
         }
 
         public override double ToDouble()
@@ -505,12 +505,12 @@ public partial class ConstantEvaluator
 
         public override StackItem UnaryPlus()
         {
-            return new ConversionOps(this.longValue);
+            return new Int64Item(this.longValue);
         }
 
         public static StackItem BitwiseXor(StackItem left, StackItem right)
         {
-            return new ConversionOps(left.ToInt64() ^ right.ToInt64());
+            return new Int64Item(left.ToInt64() ^ right.ToInt64());
         }
 
         public override void SetValue(object value)
@@ -565,12 +565,12 @@ public partial class ConstantEvaluator
                     num = n2 + m2;
                 }
             }
-            return new ConversionOps(num);
+            return new Int64Item(num);
         }
 
         public static StackItem BitwiseNot(StackItem value)
         {
-            return new ConversionOps(~value.ToInt64());
+            return new Int64Item(~value.ToInt64());
         }
 
         public override unsafe void* ToPointer()
@@ -586,7 +586,7 @@ public partial class ConstantEvaluator
         }
     }
 
-    private sealed partial class CallOperation : Convertible
+    private sealed partial class SingleItem : Convertible
     {
         private float floatValue;
 
@@ -620,7 +620,7 @@ public partial class ConstantEvaluator
 
         public override StackItem UnaryPlus()
         {
-            return new CallOperation(this.floatValue);
+            return new SingleItem(this.floatValue);
         }
 
         public override float ToSingle()

@@ -71,7 +71,7 @@ public partial class ConstantEvaluator {
         /// True becomes 1 and false becomes 0 before wrapping.
         /// </summary>
         public override Convertible ToNullConstantValue() {
-            return new ArrayHolder(ToInt32());
+            return new Int32Item(ToInt32());
         }
 
         public override StackItem UnaryPlus() {
@@ -99,7 +99,7 @@ public partial class ConstantEvaluator {
         }
 
         public override Convertible ToNullConstantValue() {
-            return new ArrayHolder(ToInt32());
+            return new Int32Item(ToInt32());
         }
 
         public override void SetValue(object value) {
@@ -153,7 +153,7 @@ public partial class ConstantEvaluator {
         }
 
         public override Convertible ToNullConstantValue() {
-            return new ArrayHolder(ToInt32());
+            return new Int32Item(ToInt32());
         }
 
         /// <summary>
@@ -211,7 +211,7 @@ public partial class ConstantEvaluator {
         }
 
         public override Convertible ToNullConstantValue() {
-            return new ArrayHolder(ToInt32());
+            return new Int32Item(ToInt32());
         }
 
         public override StackItem UnaryPlus() {
@@ -265,7 +265,7 @@ public partial class ConstantEvaluator {
         }
 
         public override Convertible ToNullConstantValue() {
-            return new ArrayHolder(ToInt32());
+            return new Int32Item(ToInt32());
         }
 
         public override short ToInt16() {
@@ -332,7 +332,7 @@ public partial class ConstantEvaluator {
         /// negative.
         /// </summary>
         public override Convertible ToNullConstantValue() {
-            return new ConversionOps(ToInt64());
+            return new Int64Item(ToInt64());
         }
 
         public override Type GetValueType() {
@@ -411,7 +411,7 @@ public partial class ConstantEvaluator {
             else {
                 result = 2;
             }
-            return new ArrayHolder(result);
+            return new Int32Item(result);
         }
     }
 
@@ -455,7 +455,7 @@ public partial class ConstantEvaluator {
                 long rightValue = right.ToInt64();
                 result = leftValue == rightValue ? 4 : (leftValue <= rightValue ? 16 : 2);
             }
-            return new ArrayHolder(result);
+            return new Int32Item(result);
         }
 
         public override TypeCode GetTypeCode() {
@@ -548,9 +548,9 @@ public partial class ConstantEvaluator {
             // The holder type follows the process pointer size, so the address is never truncated:
             // an int on 32-bit, a long on 64-bit.
             if (IntPtr.Size == 4) {
-                return new ArrayHolder(pointer.ToInt32());
+                return new Int32Item(pointer.ToInt32());
             }
-            return new ConversionOps(pointer.ToInt64());
+            return new Int64Item(pointer.ToInt64());
         }
 
         public override float ToSingle() {

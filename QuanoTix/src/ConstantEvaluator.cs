@@ -239,7 +239,7 @@ public partial class ConstantEvaluator
         public override TypeCode GetTypeCode()
         {
             // Empty marks a convertible with no fixed type. Subclasses that hold a real value
-            // override it, as ArrayHolder does with Int32.
+            // override it, as Int32Item does with Int32.
             return TypeCode.Empty;
         }
 
@@ -249,7 +249,7 @@ public partial class ConstantEvaluator
         }
     }
 
-    private sealed partial class ArrayHolder : Convertible
+    private sealed partial class Int32Item : Convertible
     {
         private int value;
 
@@ -286,7 +286,7 @@ public partial class ConstantEvaluator
             int shift = right.ToInt32();
             // The count is masked to five bits, so a shift by 33 acts as a shift by 1 and a
             // negative count never throws.
-            return new ArrayHolder(num << (shift & 31));
+            return new Int32Item(num << (shift & 31));
         }
 
         public override UIntPtr ToUIntPtr()
@@ -303,7 +303,7 @@ public partial class ConstantEvaluator
 
         public override StackItem UnaryPlus()
         {
-            return new ArrayHolder(value);
+            return new Int32Item(value);
         }
 
         public static StackItem Modulo(StackItem left, StackItem right, bool unsigned)
@@ -313,14 +313,14 @@ public partial class ConstantEvaluator
                 uint num = left.ToUInt32();
                 uint divisor = right.ToUInt32();
                 // A zero divisor throws DivideByZeroException in both modes.
-                return new ArrayHolder((int)(num % divisor));
+                return new Int32Item((int)(num % divisor));
             }
             else
             {
                 int num = left.ToInt32();
                 int divisor = right.ToInt32();
                 // int.MinValue % -1 throws OverflowException rather than returning 0.
-                return new ArrayHolder(num % divisor);
+                return new Int32Item(num % divisor);
             }
         }
 
@@ -328,13 +328,13 @@ public partial class ConstantEvaluator
         {
             int num = value.ToInt32();
             // Negation wraps, so int.MinValue negates to itself.
-            return new ArrayHolder(-num);
+            return new Int32Item(-num);
         }
 
         public static StackItem OnesComplement(StackItem value)
         {
             int num = value.ToInt32();
-            return new ArrayHolder(~num);
+            return new Int32Item(~num);
         }
 
         public override sbyte ToSByte()
@@ -369,7 +369,7 @@ public partial class ConstantEvaluator
         {
             int num = left.ToInt32();
             int other = right.ToInt32();
-            return new ArrayHolder(num ^ other);
+            return new Int32Item(num ^ other);
         }
 
         public override uint ToUInt32()
@@ -386,7 +386,7 @@ public partial class ConstantEvaluator
         {
             int num = left.ToInt32();
             int other = right.ToInt32();
-            return new ArrayHolder(num | other);
+            return new Int32Item(num | other);
         }
 
         public static StackItem Multiply(StackItem left, StackItem right, bool checkOverflow, bool unsigned)
@@ -421,7 +421,7 @@ public partial class ConstantEvaluator
                     result = num * other;
                 }
             }
-            return new ArrayHolder(result);
+            return new Int32Item(result);
         }
 
         public static StackItem Add(StackItem left, StackItem right, bool checkOverflow, bool unsigned)
@@ -453,7 +453,7 @@ public partial class ConstantEvaluator
                     result = num + other;
                 }
             }
-            return new ArrayHolder(result);
+            return new Int32Item(result);
         }
 
         public override StackItem ToConstantValue()
@@ -509,7 +509,7 @@ public partial class ConstantEvaluator
                     flags = 2;
                 }
             }
-            return new ArrayHolder(flags);
+            return new Int32Item(flags);
         }
 
         public static StackItem ShiftRight(StackItem left, StackItem right, bool unsigned)
@@ -520,13 +520,13 @@ public partial class ConstantEvaluator
                 int shift = right.ToInt32();
                 // Unsigned mode does a logical shift, so -8 >> 1 gives 0x7FFFFFFC. Signed mode
                 // keeps the sign bit, and the same input gives -4.
-                return new ArrayHolder((int)(num >> (shift & 31)));
+                return new Int32Item((int)(num >> (shift & 31)));
             }
             else
             {
                 int num = left.ToInt32();
                 int shift = right.ToInt32();
-                return new ArrayHolder(num >> (shift & 31));
+                return new Int32Item(num >> (shift & 31));
             }
         }
 
@@ -561,7 +561,7 @@ public partial class ConstantEvaluator
                     result = num - other;
                 }
             }
-            return new ArrayHolder(result);
+            return new Int32Item(result);
         }
 
         public override IntPtr ToIntPtr()
@@ -573,7 +573,7 @@ public partial class ConstantEvaluator
         {
             int num = left.ToInt32();
             int other = right.ToInt32();
-            return new ArrayHolder(num & other);
+            return new Int32Item(num & other);
         }
 
         public override byte ToByte()
