@@ -15,7 +15,7 @@ public partial class TranslatePage : Page
 {
 	public TranslatePage()
 	{
-		this.Browser = (WebHost)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("6BF52A52-394A-11D3-B153-00C04F79FAA6")));
+		this.Player = (IWMPCore)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("6BF52A52-394A-11D3-B153-00C04F79FAA6")));
 		this.InitializeComponent();
 	}
 
@@ -139,8 +139,8 @@ public partial class TranslatePage : Page
 		}
 		if (httpStatus == 200)
 		{
-			this.Browser.URL = url;
-			this.Browser.controls.play();
+			this.Player.URL = url;
+			this.Player.controls.play();
 			return;
 		}
 		ToolbarWindow.FloatingPanel.messageTip.ShowError(httpStatus);
@@ -170,7 +170,7 @@ public partial class TranslatePage : Page
 		}
 	}
 
-	public WebHost Browser;
+	public IWMPCore Player;
 
 	private BindPhoneWindow bindPhoneWindow;
 }
