@@ -17,7 +17,7 @@ public partial class ToolbarWindow : Window
 	{
 		this.isActive = true;
 		this.isSwitched = true;
-		Fade.Fade_Window_Height(this, 0.0);
+		Fade.Fade_Window_Top(this, 0.0);
 		Fade.Fade_Window_Opacity(this, 600.0);
 		this.InitializeComponent();
 	}
@@ -61,7 +61,7 @@ public partial class ToolbarWindow : Window
 		}
 	}
 
-	private void 窗口_激活(object 发送者, EventArgs by)
+	private void 窗口_激活(object 发送者, EventArgs e)
 	{
 		this.isActive = true;
 		if (!this.isCollapsed)
@@ -70,13 +70,13 @@ public partial class ToolbarWindow : Window
 		}
 	}
 
-	private void 窗口_灭活(object 发送者, EventArgs by)
+	private void 窗口_灭活(object 发送者, EventArgs e)
 	{
 		this.isActive = false;
 		Transparent.不透明度_变化(this, 0.8);
 		if (this.Top <= 0.0 && !this.isCollapsed && !this.isPinned)
 		{
-			Fade.Fade_Window_Height(this, 0.0);
+			Fade.Fade_Window_Top(this, 0.0);
 			TranslateTransform translateTransform = new TranslateTransform();
 			DoubleAnimation doubleAnimation = new DoubleAnimation();
 			Duration duration = new Duration(TimeSpan.FromSeconds(0.6));
@@ -90,35 +90,35 @@ public partial class ToolbarWindow : Window
 		}
 	}
 
-	private void 窗口_鼠标离开(object 发送者, MouseButtonEventArgs by)
+	private void 窗口_鼠标离开(object 发送者, MouseButtonEventArgs e)
 	{
 		WindowFloat.窗口_浮现(this);
 		this.isActive = true;
 		Transparent.不透明度_变化(this, 1.0);
 	}
 
-	private void 按钮_关闭(object 发送者, RoutedEventArgs by)
+	private void 按钮_关闭(object 发送者, RoutedEventArgs e)
 	{
 		WindowManager.Close(this);
 	}
 
-	private void 按钮_置顶(object 发送者, RoutedEventArgs by)
+	private void 按钮_置顶(object 发送者, RoutedEventArgs e)
 	{
 		if (!this.isPinned)
 		{
-			this.pinButton.Background = ShowImg.图片高越(Tool.pathTra("pack://application:,,,/QuanoTix;component/Resource/Images/pitch_fixed.png"));
+			this.pinButton.Background = ShowImg.图片_画刷("pack://application:,,,/QuanoTix;component/Resource/Images/pitch_fixed.png");
 			this.isPinned = true;
 			return;
 		}
 		if (this.isPinned)
 		{
-			this.pinButton.Background = ShowImg.图片高越(Tool.pathTra("pack://application:,,,/QuanoTix;component/Resource/Images/cancel_fixed.png"));
+			this.pinButton.Background = ShowImg.图片_画刷("pack://application:,,,/QuanoTix;component/Resource/Images/cancel_fixed.png");
 			this.isPinned = false;
 			return;
 		}
 	}
 
-	private void 按钮_词典(object 发送者, RoutedEventArgs by)
+	private void 按钮_词典(object 发送者, RoutedEventArgs e)
 	{
 		if (ToolbarWindow.FloatingPanel == null)
 		{
@@ -132,17 +132,17 @@ public partial class ToolbarWindow : Window
 		MainOperations.ToFront(ToolbarWindow.FloatingPanel);
 	}
 
-	private void 按钮_关于(object 发送者, RoutedEventArgs by)
+	private void 按钮_关于(object 发送者, RoutedEventArgs e)
 	{
 		ToolbarWindow.HelpWindow = new AboutWindow();
 		Start.Open_window(ToolbarWindow.HelpWindow);
 	}
 
-	private void 按钮_切换(object 发送者, MouseButtonEventArgs by)
+	private void 按钮_切换(object 发送者, MouseButtonEventArgs e)
 	{
 		if (this.isSwitched)
 		{
-			this.switchPanel.Background = ShowImg.图片高越(Tool.pathTra("pack://application:,,,/QuanoTix;component/Resource/Images/switch_u.png"));
+			this.switchPanel.Background = ShowImg.图片_画刷("pack://application:,,,/QuanoTix;component/Resource/Images/switch_u.png");
 			this.rightLabel.Foreground = ShowBrush.画笔_颜色(Tool.颜色转色号(0, 0, 0));
 			this.leftLabel.Foreground = ShowBrush.画笔_颜色(Tool.颜色转色号(252, 102, 72));
 			this.isSwitched = false;
@@ -150,14 +150,14 @@ public partial class ToolbarWindow : Window
 		}
 		if (!this.isSwitched)
 		{
-			this.switchPanel.Background = ShowImg.图片高越(Tool.pathTra("pack://application:,,,/QuanoTix;component/Resource/Images/switch_h.png"));
+			this.switchPanel.Background = ShowImg.图片_画刷("pack://application:,,,/QuanoTix;component/Resource/Images/switch_h.png");
 			this.rightLabel.Foreground = ShowBrush.画笔_颜色(Tool.颜色转色号(252, 102, 72));
 			this.leftLabel.Foreground = ShowBrush.画笔_颜色(Tool.颜色转色号(0, 0, 0));
 			this.isSwitched = true;
 		}
 	}
 
-	private void 按钮_查词(object 发送者, RoutedEventArgs by)
+	private void 按钮_查词(object 发送者, RoutedEventArgs e)
 	{
 		if (ToolbarWindow.FloatingPanel == null)
 		{
@@ -171,7 +171,7 @@ public partial class ToolbarWindow : Window
 		MainOperations.ToFront(ToolbarWindow.FloatingPanel);
 	}
 
-	private void 按钮_收藏(object 发送者, RoutedEventArgs by)
+	private void 按钮_收藏(object 发送者, RoutedEventArgs e)
 	{
 		if (ToolbarWindow.FloatingPanel == null)
 		{

@@ -29,7 +29,7 @@ public partial class TranslatePage : Page
 		ToolbarWindow.FloatingPanel.IsLocked = false;
 	}
 
-	private async void 按钮_翻译(object 发送者, RoutedEventArgs by)
+	private async void 按钮_翻译(object 发送者, RoutedEventArgs e)
 	{
 		if (!ToolbarWindow.FloatingPanel.EnsureMembership())
 		{
@@ -86,7 +86,7 @@ public partial class TranslatePage : Page
 		button.IsEnabled = true;
 	}
 
-	private void 按钮_清空(object 发送者, RoutedEventArgs by)
+	private void 按钮_清空(object 发送者, RoutedEventArgs e)
 	{
 		this.sourceText.Clear();
 		this.targetText.Clear();
@@ -94,7 +94,7 @@ public partial class TranslatePage : Page
 		this.stopButton.IsEnabled = false;
 	}
 
-	private void 按钮_复制(object 发送者, RoutedEventArgs by)
+	private void 按钮_复制(object 发送者, RoutedEventArgs e)
 	{
 		Clipboard.SetDataObject(this.targetText.Text);
 		if (RegisterTools.Read("language") == "ug")
@@ -105,7 +105,7 @@ public partial class TranslatePage : Page
 		ToolbarWindow.FloatingPanel.messageTip.ShowMessage("已复制到粘贴板");
 	}
 
-	private async void 按钮_播放(object 发送者, RoutedEventArgs by)
+	private async void 按钮_播放(object 发送者, RoutedEventArgs e)
 	{
 		Button button = 发送者 as Button;
 		string url = "";
@@ -146,7 +146,7 @@ public partial class TranslatePage : Page
 		ToolbarWindow.FloatingPanel.messageTip.ShowError(httpStatus);
 	}
 
-	private void 文本框_已更改(object 发送者, TextChangedEventArgs by)
+	private void 文本框_已更改(object 发送者, TextChangedEventArgs e)
 	{
 		if (this.targetText.Text.Length == 0)
 		{
@@ -157,12 +157,12 @@ public partial class TranslatePage : Page
 		this.clearPanel.Visibility = Visibility.Visible;
 	}
 
-	private void 文本框_已移除焦点(object 发送者, KeyboardFocusChangedEventArgs by)
+	private void 文本框_已移除焦点(object 发送者, KeyboardFocusChangedEventArgs e)
 	{
 		this.placeholderText.Visibility = Visibility.Collapsed;
 	}
 
-	private void 文本框_已获取焦点(object 发送者, KeyboardFocusChangedEventArgs by)
+	private void 文本框_已获取焦点(object 发送者, KeyboardFocusChangedEventArgs e)
 	{
 		if (this.sourceText.Text.Length == 0)
 		{

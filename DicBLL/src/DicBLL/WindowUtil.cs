@@ -14,7 +14,7 @@ namespace DicBLL.WindowUtil
         /// <summary>
         /// 窗口停靠到屏幕上的 top 处
         /// </summary>
-        public static void Fade_Window_Height(Window window, double top)
+        public static void Fade_Window_Top(Window window, double top)
         {
             window.Top = top;
         }
@@ -84,7 +84,7 @@ namespace DicBLL.WindowUtil
         /// <summary>
         /// 以图片为背景的画刷
         /// </summary>
-        public static Brush 图片高越(string path)
+        public static Brush 图片_画刷(string path)
         {
             return new ImageBrush(new BitmapImage(new Uri(path)));
         }
@@ -100,14 +100,6 @@ namespace DicBLL.WindowUtil
 
     public static class Tool
     {
-        /// <summary>
-        /// 资源路径（pack URI 原样使用）
-        /// </summary>
-        public static string pathTra(string path)
-        {
-            return path;
-        }
-
         public static Color 颜色转色号(int r, int g, int b)
         {
             return Color.FromRgb((byte)r, (byte)g, (byte)b);
