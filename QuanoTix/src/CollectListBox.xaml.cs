@@ -38,7 +38,7 @@ public partial class CollectListControl : UserControl
 		{
 			return;
 		}
-		ToolbarWindow.FloatingPanel.NavHomeRadio.IsChecked = new bool?(true);
+		ToolbarWindow.FloatingPanel.NavHomeRadio.IsChecked = true;
 		ToolbarWindow.FloatingPanel.HomePage.searchBox.Text = item.chinese;
 		ToolbarWindow.FloatingPanel.HomePage.qrCodeImage.RaiseEvent(new RoutedEventArgs(ButtonBase.ClickEvent));
 	}

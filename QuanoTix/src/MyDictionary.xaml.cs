@@ -68,7 +68,7 @@ public partial class AccountPage : Page
         else
         {
             MyDictionaryLogic.CreateDataTable(MyDictionaryLogic.GetDataFile(id));
-            this.list = (List<DicModels.MyDictionaryDataModel>)MyDictionaryLogic.GetAllData(MyDictionaryLogic.GetDataFile(id));
+            this.list = MyDictionaryLogic.GetAllData(MyDictionaryLogic.GetDataFile(id));
             if (this.list.Count > 0)
             {
                 EmptyStatePanel.Visibility = Visibility.Collapsed;
@@ -131,7 +131,7 @@ public partial class AccountPage : Page
         this.index = StringHelper.getInt(thisBtn.Content.ToString());
         // Only the first and fourth buttons sit at the edge of the window, so only they can need
         // the labels to shift. The middle buttons just load their own page.
-        if (thisBtn.Name.ToString() == "FirstPageButton" || thisBtn.Name.ToString() == "FourthPageButton")
+        if (thisBtn.Name == "FirstPageButton" || thisBtn.Name == "FourthPageButton")
         {
             changeMinButtonNumFun(this.num_index);
             // This uses this.index, which was read from the button's content before the labels

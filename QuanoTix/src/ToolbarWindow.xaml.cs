@@ -43,7 +43,7 @@ public partial class ToolbarWindow : Window
 			Duration duration = new Duration(TimeSpan.FromSeconds(0.6));
 			Slide.滑动_动画_入(this, translateTransform);
 			translateTransform.Y = 12.0 - base.Height;
-			doubleAnimation.To = new double?(0.0);
+			doubleAnimation.To = 0.0;
 			doubleAnimation.SpeedRatio = 2.0;
 			doubleAnimation.Duration = duration;
 			translateTransform.BeginAnimation(TranslateTransform.YProperty, doubleAnimation);
@@ -82,7 +82,7 @@ public partial class ToolbarWindow : Window
 			Duration duration = new Duration(TimeSpan.FromSeconds(0.6));
 			Slide.滑动_动画_入(this, translateTransform);
 			translateTransform.Y = 0.0;
-			doubleAnimation.To = new double?(12.0 - base.Height);
+			doubleAnimation.To = 12.0 - base.Height;
 			doubleAnimation.SpeedRatio = 2.0;
 			doubleAnimation.Duration = duration;
 			translateTransform.BeginAnimation(TranslateTransform.YProperty, doubleAnimation);
@@ -123,12 +123,12 @@ public partial class ToolbarWindow : Window
 		if (ToolbarWindow.FloatingPanel == null)
 		{
 			ToolbarWindow.FloatingPanel = new MainWindow();
-			ToolbarWindow.FloatingPanel.NavHomeRadio.IsChecked = new bool?(true);
+			ToolbarWindow.FloatingPanel.NavHomeRadio.IsChecked = true;
 			Start.Open_window(ToolbarWindow.FloatingPanel);
 			return;
 		}
 		MainDictionary.SetWindowState(ToolbarWindow.FloatingPanel, WindowState.Normal);
-		ToolbarWindow.FloatingPanel.NavHomeRadio.IsChecked = new bool?(true);
+		ToolbarWindow.FloatingPanel.NavHomeRadio.IsChecked = true;
 		MainOperations.ToFront(ToolbarWindow.FloatingPanel);
 	}
 
@@ -162,12 +162,12 @@ public partial class ToolbarWindow : Window
 		if (ToolbarWindow.FloatingPanel == null)
 		{
 			ToolbarWindow.FloatingPanel = new MainWindow();
-			ToolbarWindow.FloatingPanel.NavCourseRadio.IsChecked = new bool?(true);
+			ToolbarWindow.FloatingPanel.NavCourseRadio.IsChecked = true;
 			Start.Open_window(ToolbarWindow.FloatingPanel);
 			return;
 		}
 		MainDictionary.SetWindowState(ToolbarWindow.FloatingPanel, WindowState.Normal);
-		ToolbarWindow.FloatingPanel.NavCourseRadio.IsChecked = new bool?(true);
+		ToolbarWindow.FloatingPanel.NavCourseRadio.IsChecked = true;
 		MainOperations.ToFront(ToolbarWindow.FloatingPanel);
 	}
 
@@ -176,12 +176,12 @@ public partial class ToolbarWindow : Window
 		if (ToolbarWindow.FloatingPanel == null)
 		{
 			ToolbarWindow.FloatingPanel = new MainWindow();
-			ToolbarWindow.FloatingPanel.NavExamRadio.IsChecked = new bool?(true);
+			ToolbarWindow.FloatingPanel.NavExamRadio.IsChecked = true;
 			Start.Open_window(ToolbarWindow.FloatingPanel);
 			return;
 		}
 		MainDictionary.SetWindowState(ToolbarWindow.FloatingPanel, WindowState.Normal);
-		ToolbarWindow.FloatingPanel.NavExamRadio.IsChecked = new bool?(true);
+		ToolbarWindow.FloatingPanel.NavExamRadio.IsChecked = true;
 		MainOperations.ToFront(ToolbarWindow.FloatingPanel);
 	}
 

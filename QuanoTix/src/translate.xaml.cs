@@ -68,7 +68,7 @@ public partial class TranslatePage : Page
 				TranslateDataModel model = JsonConvert.DeserializeObject<TranslateDataModel>(result);
 				if (model.success == "true")
 				{
-					this.targetText.Text = ((TranslateDataModel.Data)model.data).result;
+					this.targetText.Text = model.data.result;
 					this.targetText.IsReadOnly = true;
 					this.stopButton.Visibility = Visibility.Visible;
 					this.speakButton.IsEnabled = true;

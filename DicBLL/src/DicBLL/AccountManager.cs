@@ -113,11 +113,7 @@ namespace DicBLL
             // Sets the TLS version for the whole process, not just this client, and must happen
             // before the download starts.
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
-            byte[]? data = wc.DownloadData(url);                             //获取远程文件流
-            if (data != null)
-                return data;
-            else
-                return null;
+            return wc.DownloadData(url);                                     //获取远程文件流
         }
 
         public static string AvatarFile()

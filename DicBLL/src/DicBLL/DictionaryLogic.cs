@@ -86,8 +86,7 @@ namespace DicBLL
 
         public static string Filter(string input)
         {
-            string str = input.Replace("\n", "").Replace("\t", "").Replace("\r", "");
-            return str;
+            return input.Replace("\n", "").Replace("\t", "").Replace("\r", "");
         }
 
        

@@ -11,15 +11,12 @@ namespace DicBLL
     public class JsonParser
     {
         public static DictionaryDataModel DictionaryDataParser(string? json) {
-            DictionaryDataModel data = JsonConvert.DeserializeObject<DictionaryDataModel>(json); 
-            return data;
+            return JsonConvert.DeserializeObject<DictionaryDataModel>(json);
         }
 
         public static TwoTierDataModel TwoTierDataParser(string json)
         {
-            TwoTierDataModel tier = JsonConvert.DeserializeObject<TwoTierDataModel>(json);
-
-            return tier;
+            return JsonConvert.DeserializeObject<TwoTierDataModel>(json);
         }
     }
 }

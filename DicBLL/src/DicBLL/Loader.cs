@@ -61,11 +61,11 @@ namespace DicBLL
             try
             {
                 byte[] bArr = new byte[1024];
-                int size = stream.Read(bArr, 0, (int)bArr.Length);
+                int size = stream.Read(bArr, 0, bArr.Length);
                 while (size > 0)
                 {
                     fs.Write(bArr, 0, size);
-                    size = stream.Read(bArr, 0, (int)bArr.Length);
+                    size = stream.Read(bArr, 0, bArr.Length);
                 }
                 stream.Close();
                 fs.Close();
@@ -73,7 +73,7 @@ namespace DicBLL
             finally
             {
                 if (fs != null)
-                    ((IDisposable)fs).Dispose();
+                    fs.Dispose();
             }
 
         }

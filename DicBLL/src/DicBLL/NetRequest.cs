@@ -16,7 +16,7 @@ namespace DicBLL
         /// <returns></returns>
         public static string getResult(string input, ref int cmdId, Option option, string append = "")
         {
-            IntPtr ptrChat = (IntPtr)0;
+            IntPtr ptrChat = IntPtr.Zero;
             switch (option)
             {
                 case Option.REQUEST_CHECKWORD:
