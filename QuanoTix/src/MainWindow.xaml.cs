@@ -24,8 +24,8 @@ public partial class MainWindow : Window
     public bool IsLocked = false;
     public HandwrittenWindow FloatingPanel;
     public DictionaryPage HomePage;
-    public TranslatePage CoursePage;
-    public CollectPage ExamPage;
+    public TranslatePage TranslatePage;
+    public CollectPage CollectPage;
     public AccountPage AccountPage;
     private WeChatLoginWindow weChatLoginWindow;
     private VipWindow vipWindow;
@@ -52,15 +52,15 @@ public partial class MainWindow : Window
         UiResources.Source = new Uri("/Resource/UIRes.xaml", UriKind.Relative);
         StyleResources.Source = new Uri("/mainWindowStyleDictionary.xaml", UriKind.Relative);
 
-        string srtCheck = RegisterTools.Read("language");
-        if (srtCheck == "zh")
+        string savedLanguage = RegisterTools.Read("language");
+        if (savedLanguage == "zh")
         {
             this.ZhLanguageBorder.Background = new SolidColorBrush(Color.FromArgb(255, 255, 102, 72));
             this.UgLanguageBorder.Background = new SolidColorBrush(Color.FromArgb(255, 255, 255, 255));
             this.ZhLanguageText.Foreground = new SolidColorBrush(Color.FromArgb(255, 128, 128, 128));
             this.UgLanguageText.Foreground = new SolidColorBrush(Color.FromArgb(255, 255, 255, 255));
         }
-        else if(srtCheck == "ug")
+        else if(savedLanguage == "ug")
         {
             this.ZhLanguageBorder.Background = new SolidColorBrush(Color.FromArgb(255, 255, 255, 255));
             this.UgLanguageBorder.Background = new SolidColorBrush(Color.FromArgb(255, 255, 102, 72));
@@ -68,8 +68,8 @@ public partial class MainWindow : Window
             this.UgLanguageText.Foreground = new SolidColorBrush(Color.FromArgb(255, 128, 128, 128));
         }
 
-        // Reads the saved language again instead of reusing srtCheck. Any value other than "zh" or
-        // "ug" leaves both the colours and the merged dictionary unchanged.
+        // Reads the saved language again instead of reusing savedLanguage. Any value other than
+        // "zh" or "ug" leaves both the colours and the merged dictionary unchanged.
         LangUpdata(RegisterTools.Read("language"));
 
         RefreshLoginAsync();
@@ -152,8 +152,8 @@ public partial class MainWindow : Window
     {
         // Toggles between "zh" and "ug" only. With no saved value or any other value, nothing is
         // changed or saved.
-        string srtCheck = RegisterTools.Read("language");
-        if (srtCheck == "zh")
+        string savedLanguage = RegisterTools.Read("language");
+        if (savedLanguage == "zh")
         {
             this.ZhLanguageBorder.Background = new SolidColorBrush(Color.FromArgb(255, 255, 255, 255));
             this.UgLanguageBorder.Background = new SolidColorBrush(Color.FromArgb(255, 255, 102, 72));
@@ -162,7 +162,7 @@ public partial class MainWindow : Window
             // 保存语言类型
             RegisterTools.Write("language", "ug");
         }
-        else if(srtCheck == "ug")
+        else if(savedLanguage == "ug")
         {
             this.ZhLanguageBorder.Background = new SolidColorBrush(Color.FromArgb(255, 255, 102, 72));
             this.UgLanguageBorder.Background = new SolidColorBrush(Color.FromArgb(255, 255, 255, 255));
@@ -228,22 +228,22 @@ public partial class MainWindow : Window
 
     private void NavCourse_Click(object sender, RoutedEventArgs e)
     {
-        if (this.CoursePage == null)
+        if (this.TranslatePage == null)
         {
-            CoursePage = new TranslatePage();
+            TranslatePage = new TranslatePage();
         }
-        ContentFrame.Navigate(CoursePage);
+        ContentFrame.Navigate(TranslatePage);
     }
 
     private void NavExam_Click(object sender, RoutedEventArgs e)
     {
-        if (this.ExamPage == null)
+        if (this.CollectPage == null)
         {
-            ExamPage = new CollectPage();
+            CollectPage = new CollectPage();
         }
-        ContentFrame.Navigate(ExamPage);
+        ContentFrame.Navigate(CollectPage);
         // Reloaded on every visit so that saved words added elsewhere appear.
-        ExamPage.LoadData();
+        CollectPage.LoadData();
     }
 
     private void Account_Click(object sender, RoutedEventArgs e)
@@ -531,7 +531,7 @@ public partial class MainWindow : Window
         string dataFile = CollectLogic.GetDataFile(RegisterTools.Read("id"));
         if (await Task.Run(() => CollectLogic.LocalDataSync(dataFile, ref statusCode)))
         {
-            this.ExamPage?.LoadData();
+            this.CollectPage?.LoadData();
         }
         else if (statusCode == 40001 || statusCode == 40003)
         {

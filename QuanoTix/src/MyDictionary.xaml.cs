@@ -27,7 +27,7 @@ public partial class AccountPage : Page
     /// <summary>
     /// 总页数
     /// </summary>
-    int num_index = 0;
+    int totalPage = 0;
     /// <summary>
     /// 当前分页 第几页
     /// </summary>
@@ -74,13 +74,13 @@ public partial class AccountPage : Page
                 EmptyStatePanel.Visibility = Visibility.Collapsed;
                 PagerPanel.Visibility = Visibility.Visible;
                 //根据数据条数 总条数 / 14 = 页码
-                num_index = MyDictionaryLogic.GetTotalPage(this.list, 14);
-                pageFun(num_index);
+                totalPage = MyDictionaryLogic.GetTotalPage(this.list, 14);
+                pageFun(totalPage);
                 // Checking the first button happens before ItemsSource is set below. The list then
                 // shows page 1 regardless of what any check handler loads.
                 this.FirstPageButton.IsChecked = true;
                 //绑定数据
-                this.EntryList.ItemsSource = MyDictionaryLogic.ReadTableData(this.list, 14, num_index, index = 1);
+                this.EntryList.ItemsSource = MyDictionaryLogic.ReadTableData(this.list, 14, totalPage, index = 1);
             }
             else
             {
@@ -133,14 +133,14 @@ public partial class AccountPage : Page
         // the labels to shift. The middle buttons just load their own page.
         if (thisBtn.Name == "FirstPageButton" || thisBtn.Name == "FourthPageButton")
         {
-            changeMinButtonNumFun(this.num_index);
+            changeMinButtonNumFun(this.totalPage);
             // This uses this.index, which was read from the button's content before the labels
             // shifted. The page loaded is the one clicked, not the new label on that button.
-            this.EntryList.ItemsSource = MyDictionaryLogic.ReadTableData(this.list, 14, this.num_index, this.index);
+            this.EntryList.ItemsSource = MyDictionaryLogic.ReadTableData(this.list, 14, this.totalPage, this.index);
         }
         else
         {
-            this.EntryList.ItemsSource = MyDictionaryLogic.ReadTableData(this.list, 14, this.num_index, StringHelper.getInt(thisBtn.Content.ToString()));
+            this.EntryList.ItemsSource = MyDictionaryLogic.ReadTableData(this.list, 14, this.totalPage, StringHelper.getInt(thisBtn.Content.ToString()));
         }
     }
     /// <summary>
@@ -152,7 +152,7 @@ public partial class AccountPage : Page
     {
         //向后
         Button thisBtn = sender as Button;
-        if (thisBtn.Tag.ToString() == "right" && index < this.num_index)
+        if (thisBtn.Tag.ToString() == "right" && index < this.totalPage)
         {
             // The next/previous buttons only move the check between neighbouring buttons. They
             // never change the labels here, and the index guard keeps them from going past the
@@ -188,30 +188,30 @@ public partial class AccountPage : Page
         }
         if (thisBtn.Tag.ToString() == "last")
         {
-            if (num_index >= 4)
+            if (totalPage >= 4)
             {
                 // When there are at least four pages, the window of buttons slides so that the
-                // last button shows the final page. With num_index 9, the buttons read 6, 7, 8 and
+                // last button shows the final page. With totalPage 9, the buttons read 6, 7, 8 and
                 // 9.
-                this.FourthPageButton.Content = this.num_index;
-                this.ThirdPageButton.Content = this.num_index - 1;
-                this.SecondPageButton.Content = this.num_index - 2;
-                this.FirstPageButton.Content = this.num_index - 3;
+                this.FourthPageButton.Content = this.totalPage;
+                this.ThirdPageButton.Content = this.totalPage - 1;
+                this.SecondPageButton.Content = this.totalPage - 2;
+                this.FirstPageButton.Content = this.totalPage - 3;
                 this.FourthPageButton.IsChecked = true;
                 // Already checked, the button raises no Checked, so the last page is loaded here.
-                this.EntryList.ItemsSource = MyDictionaryLogic.ReadTableData(this.list, 14, this.num_index, index = this.num_index);
+                this.EntryList.ItemsSource = MyDictionaryLogic.ReadTableData(this.list, 14, this.totalPage, index = this.totalPage);
             }
             else
             {
-                if (this.num_index == 3)
+                if (this.totalPage == 3)
                 {
                     this.ThirdPageButton.IsChecked = true;
                 }
-                if (this.num_index == 2)
+                if (this.totalPage == 2)
                 {
                     this.SecondPageButton.IsChecked = true;
                 }
-                if (this.num_index == 1)
+                if (this.totalPage == 1)
                 {
                     this.FirstPageButton.IsChecked = true;
                 }
@@ -225,7 +225,7 @@ public partial class AccountPage : Page
             this.FourthPageButton.Content = 4;
             this.FirstPageButton.IsChecked = true;
             // Already checked, the button raises no Checked, so page 1 is loaded here.
-            this.EntryList.ItemsSource = MyDictionaryLogic.ReadTableData(this.list, 14, this.num_index, index = 1);
+            this.EntryList.ItemsSource = MyDictionaryLogic.ReadTableData(this.list, 14, this.totalPage, index = 1);
         }
     }
     /// <summary>
@@ -288,7 +288,7 @@ public partial class AccountPage : Page
                 return;
             }
             // Input above the total page count is rejected with the same tip.
-            if (IntHelper.getInt(StringHelper.getString(this.PageNumberBox.Text)) > num_index)
+            if (IntHelper.getInt(StringHelper.getString(this.PageNumberBox.Text)) > totalPage)
             {
                 ToolbarWindow.FloatingPanel.messageTip.ShowError(-501L);
                 return;
@@ -296,7 +296,7 @@ public partial class AccountPage : Page
             if (IntHelper.getInt(StringHelper.getString(this.PageNumberBox.Text)) > 1)
             {
                 //换成分页页头
-                if (num_index <= 4)
+                if (totalPage <= 4)
                 {
                     this.FirstPageButton.Content = 1;
                     this.SecondPageButton.Content = 2;
@@ -321,7 +321,7 @@ public partial class AccountPage : Page
                     return;
                 }
                 //开始判断第几页
-                if (IntHelper.getInt(StringHelper.getString(this.PageNumberBox.Text)) > 1 && IntHelper.getInt(StringHelper.getString(this.PageNumberBox.Text)) <= num_index - 2)
+                if (IntHelper.getInt(StringHelper.getString(this.PageNumberBox.Text)) > 1 && IntHelper.getInt(StringHelper.getString(this.PageNumberBox.Text)) <= totalPage - 2)
                 {
                     index = IntHelper.getInt(StringHelper.getString(this.PageNumberBox.Text));
                     this.FirstPageButton.Content = (index - 1).ToString();
@@ -329,9 +329,9 @@ public partial class AccountPage : Page
                     this.ThirdPageButton.Content = (index + 1).ToString();
                     this.FourthPageButton.Content = (index + 2).ToString();
                     this.SecondPageButton.IsChecked = true;
-                    this.EntryList.ItemsSource = MyDictionaryLogic.ReadTableData(this.list, 14, this.num_index, index);
+                    this.EntryList.ItemsSource = MyDictionaryLogic.ReadTableData(this.list, 14, this.totalPage, index);
                 }
-                else if (IntHelper.getInt(StringHelper.getString(this.PageNumberBox.Text)) > 1 && IntHelper.getInt(StringHelper.getString(this.PageNumberBox.Text)) == num_index - 1)
+                else if (IntHelper.getInt(StringHelper.getString(this.PageNumberBox.Text)) > 1 && IntHelper.getInt(StringHelper.getString(this.PageNumberBox.Text)) == totalPage - 1)
                 {
                     index = IntHelper.getInt(StringHelper.getString(this.PageNumberBox.Text));
                     this.FirstPageButton.Content = (index - 2).ToString();
@@ -339,9 +339,9 @@ public partial class AccountPage : Page
                     this.ThirdPageButton.Content = (index).ToString();
                     this.FourthPageButton.Content = (index + 1).ToString();
                     this.ThirdPageButton.IsChecked = true;
-                    this.EntryList.ItemsSource = MyDictionaryLogic.ReadTableData(this.list, 14, this.num_index, index);
+                    this.EntryList.ItemsSource = MyDictionaryLogic.ReadTableData(this.list, 14, this.totalPage, index);
                 }
-                else if (IntHelper.getInt(StringHelper.getString(this.PageNumberBox.Text)) > 1 && IntHelper.getInt(StringHelper.getString(this.PageNumberBox.Text)) == num_index)
+                else if (IntHelper.getInt(StringHelper.getString(this.PageNumberBox.Text)) > 1 && IntHelper.getInt(StringHelper.getString(this.PageNumberBox.Text)) == totalPage)
                 {
                     index = IntHelper.getInt(StringHelper.getString(this.PageNumberBox.Text));
                     this.FirstPageButton.Content = (index - 3).ToString();
@@ -349,7 +349,7 @@ public partial class AccountPage : Page
                     this.ThirdPageButton.Content = (index - 1).ToString();
                     this.FourthPageButton.Content = (index).ToString();
                     this.FourthPageButton.IsChecked = true;
-                    this.EntryList.ItemsSource = MyDictionaryLogic.ReadTableData(this.list, 14, this.num_index, index);
+                    this.EntryList.ItemsSource = MyDictionaryLogic.ReadTableData(this.list, 14, this.totalPage, index);
                 }
             }
             else if (IntHelper.getInt(StringHelper.getString(this.PageNumberBox.Text)) == 1)
@@ -360,7 +360,7 @@ public partial class AccountPage : Page
                 this.ThirdPageButton.Content = (index + 2).ToString();
                 this.FourthPageButton.Content = (index + 3).ToString();
                 this.FirstPageButton.IsChecked = true;
-                this.EntryList.ItemsSource = MyDictionaryLogic.ReadTableData(this.list, 14, this.num_index, index);
+                this.EntryList.ItemsSource = MyDictionaryLogic.ReadTableData(this.list, 14, this.totalPage, index);
             }
         }
     }
@@ -384,10 +384,10 @@ public partial class AccountPage : Page
     }
     private void mdecplClick(object sender, MouseButtonEventArgs e)
     {
-        DeleteWordWindow setGetMenu = new DeleteWordWindow((sender as TextBlock).Tag.ToString(), "MyDictionary");
-        setGetMenu.Owner = Application.Current.MainWindow;
-        setGetMenu.WindowStartupLocation = WindowStartupLocation.CenterOwner;
-        setGetMenu.ShowDialog();
+        DeleteWordWindow deleteWindow = new DeleteWordWindow((sender as TextBlock).Tag.ToString(), "MyDictionary");
+        deleteWindow.Owner = Application.Current.MainWindow;
+        deleteWindow.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+        deleteWindow.ShowDialog();
     }
     #endregion
     #region 页面鼠标事件

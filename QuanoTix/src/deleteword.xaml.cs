@@ -54,7 +54,7 @@ public partial class DeleteWordWindow : Window
             string dataFile = CollectLogic.GetDataFile(RegisterTools.Read("id"));
             if (await Task.Run(() => CollectLogic.DeleteCollect(currentWord, ref statusCode, dataFile)))
             {
-                ToolbarWindow.FloatingPanel.ExamPage.LoadData();
+                ToolbarWindow.FloatingPanel.CollectPage.LoadData();
             }
             else
             {
