@@ -132,11 +132,11 @@ namespace DicBLL
         /// <param name="Token"></param>
         /// <param name="cmdId"></param>
         /// <returns></returns>
-        private static IntPtr CheckWord(string input, ref int cmdId, string Token)
+        private static IntPtr CheckWord(string input, ref int cmdId, string append)
         {
             IntPtr module = Win32API.LoadLibrary("DicDAL.dll");
             threeParamFunction ToolsProc = (threeParamFunction)Marshal.GetDelegateForFunctionPointer(Win32API.GetProcAddress(module, nameof(CheckWord)), typeof(threeParamFunction));
-            return ToolsProc(EnvFunc.StringEncoding(EnvFunc.Base64Encode(input)), EnvFunc.StringEncoding(Token), EnvFunc.StringEncoding(EnvFunc.GetMachine("Token")), ref cmdId);
+            return ToolsProc(EnvFunc.StringEncoding(EnvFunc.Base64Encode(input)), EnvFunc.StringEncoding(append), EnvFunc.StringEncoding(EnvFunc.GetMachine("Token")), ref cmdId);
         }
 
         /// <summary>
@@ -146,11 +146,11 @@ namespace DicBLL
         /// <param name="Token"></param>
         /// <param name="cmdId"></param>
         /// <returns></returns>
-        private static IntPtr dictionary(string input, ref int cmdId, string Token)
+        private static IntPtr dictionary(string input, ref int cmdId, string append)
         {
             IntPtr module = Win32API.LoadLibrary("DicDAL.dll");
             threeParamFunction ToolsProc = (threeParamFunction)Marshal.GetDelegateForFunctionPointer(Win32API.GetProcAddress(module, nameof(dictionary)), typeof(threeParamFunction));
-            return ToolsProc(EnvFunc.StringEncoding(input), EnvFunc.StringEncoding(Token), EnvFunc.StringEncoding(EnvFunc.GetMachine("Token")), ref cmdId);
+            return ToolsProc(EnvFunc.StringEncoding(input), EnvFunc.StringEncoding(append), EnvFunc.StringEncoding(EnvFunc.GetMachine("Token")), ref cmdId);
         }
 
         /// <summary>
@@ -174,11 +174,11 @@ namespace DicBLL
         /// <param name="Token"></param>
         /// <param name="cmdId"></param>
         /// <returns></returns>
-        private static IntPtr trumpet(string input, ref int cmdId, string Token)
+        private static IntPtr trumpet(string input, ref int cmdId, string append)
         {
             IntPtr module = Win32API.LoadLibrary("DicDAL.dll");
             threeParamFunction ToolsProc = (threeParamFunction)Marshal.GetDelegateForFunctionPointer(Win32API.GetProcAddress(module, nameof(trumpet)), typeof(threeParamFunction));
-            return ToolsProc(EnvFunc.StringEncoding(EnvFunc.Base64Encode(input)), EnvFunc.StringEncoding(Token), EnvFunc.StringEncoding(EnvFunc.GetMachine("Token")), ref cmdId);
+            return ToolsProc(EnvFunc.StringEncoding(EnvFunc.Base64Encode(input)), EnvFunc.StringEncoding(append), EnvFunc.StringEncoding(EnvFunc.GetMachine("Token")), ref cmdId);
         }
 
         /// <summary>
@@ -188,11 +188,11 @@ namespace DicBLL
         /// <param name="Token"></param>
         /// <param name="cmdId"></param>
         /// <returns></returns>
-        private static IntPtr ocrRequest(string input, ref int cmdId, string Token)
+        private static IntPtr ocrRequest(string input, ref int cmdId, string append)
         {
             IntPtr module = Win32API.LoadLibrary("DicDAL.dll");
             threeParamFunction ToolsProc = (threeParamFunction)Marshal.GetDelegateForFunctionPointer(Win32API.GetProcAddress(module, nameof(ocrRequest)), typeof(threeParamFunction));
-            return ToolsProc(EnvFunc.StringEncoding(input), EnvFunc.StringEncoding(Token), EnvFunc.StringEncoding(EnvFunc.GetMachine("Token")), ref cmdId);
+            return ToolsProc(EnvFunc.StringEncoding(input), EnvFunc.StringEncoding(append), EnvFunc.StringEncoding(EnvFunc.GetMachine("Token")), ref cmdId);
         }
 
         /// <summary>
@@ -202,11 +202,11 @@ namespace DicBLL
         /// <param name="Token"></param>
         /// <param name="cmdId"></param>
         /// <returns></returns>
-        private static IntPtr collect_addWord(string input, ref int cmdId, string Token)
+        private static IntPtr collect_addWord(string input, ref int cmdId, string append)
         {
             IntPtr module = Win32API.LoadLibrary("DicDAL.dll");
             threeParamFunction ToolsProc = (threeParamFunction)Marshal.GetDelegateForFunctionPointer(Win32API.GetProcAddress(module, nameof(collect_addWord)), typeof(threeParamFunction));
-            return ToolsProc(EnvFunc.StringEncoding(input), EnvFunc.StringEncoding(Token), EnvFunc.StringEncoding(EnvFunc.GetMachine("Token")), ref cmdId);
+            return ToolsProc(EnvFunc.StringEncoding(input), EnvFunc.StringEncoding(append), EnvFunc.StringEncoding(EnvFunc.GetMachine("Token")), ref cmdId);
         }
 
         /// <summary>
@@ -216,11 +216,11 @@ namespace DicBLL
         /// <param name="Token"></param>
         /// <param name="cmdId"></param>
         /// <returns></returns>
-        private static IntPtr collect_getData(string input, ref int cmdId, string Token)
+        private static IntPtr collect_getData(string input, ref int cmdId, string append)
         {
             IntPtr module = Win32API.LoadLibrary("DicDAL.dll");
             threeParamFunction ToolsProc = (threeParamFunction)Marshal.GetDelegateForFunctionPointer(Win32API.GetProcAddress(module, nameof(collect_getData)), typeof(threeParamFunction));
-            return ToolsProc(EnvFunc.StringEncoding(input), EnvFunc.StringEncoding(Token), EnvFunc.StringEncoding(EnvFunc.GetMachine("Token")), ref cmdId);
+            return ToolsProc(EnvFunc.StringEncoding(input), EnvFunc.StringEncoding(append), EnvFunc.StringEncoding(EnvFunc.GetMachine("Token")), ref cmdId);
         }
 
         /// <summary>
@@ -230,11 +230,11 @@ namespace DicBLL
         /// <param name="Token"></param>
         /// <param name="cmdId"></param>
         /// <returns></returns>
-        private static IntPtr collect_delete(string input, ref int cmdId, string Token)
+        private static IntPtr collect_delete(string input, ref int cmdId, string append)
         {
             IntPtr module = Win32API.LoadLibrary("DicDAL.dll");
             threeParamFunction ToolsProc = (threeParamFunction)Marshal.GetDelegateForFunctionPointer(Win32API.GetProcAddress(module, nameof(collect_delete)), typeof(threeParamFunction));
-            return ToolsProc(EnvFunc.StringEncoding(EnvFunc.Base64Encode(input)), EnvFunc.StringEncoding(Token), EnvFunc.StringEncoding(EnvFunc.GetMachine("Token")), ref cmdId);
+            return ToolsProc(EnvFunc.StringEncoding(EnvFunc.Base64Encode(input)), EnvFunc.StringEncoding(append), EnvFunc.StringEncoding(EnvFunc.GetMachine("Token")), ref cmdId);
         }
 
         /// <summary>
@@ -244,7 +244,7 @@ namespace DicBLL
         /// <param name="Token"></param>
         /// <param name="cmdId"></param>
         /// <returns></returns>
-        private static IntPtr calendarPhrases(string input, ref int cmdId, string Token)
+        private static IntPtr calendarPhrases(string input, ref int cmdId, string append)
         {
             IntPtr module = Win32API.LoadLibrary("DicDAL.dll");
             twoParamFunction ToolsProc = (twoParamFunction)Marshal.GetDelegateForFunctionPointer(Win32API.GetProcAddress(module, nameof(calendarPhrases)), typeof(twoParamFunction));
@@ -258,11 +258,11 @@ namespace DicBLL
         /// <param name="Token"></param>
         /// <param name="cmdId"></param>
         /// <returns></returns>
-        private static IntPtr checkVersion(string input, ref int cmdId, string Token)
+        private static IntPtr checkVersion(string input, ref int cmdId, string append)
         {
             IntPtr module = Win32API.LoadLibrary("DicDAL.dll");
             twoParamFunction ToolsProc = (twoParamFunction)Marshal.GetDelegateForFunctionPointer(Win32API.GetProcAddress(module, nameof(checkVersion)), typeof(twoParamFunction));
-            return ToolsProc(EnvFunc.StringEncoding(input), EnvFunc.StringEncoding(Token), ref cmdId);
+            return ToolsProc(EnvFunc.StringEncoding(input), EnvFunc.StringEncoding(append), ref cmdId);
         }
 
         /// <summary>
@@ -272,7 +272,7 @@ namespace DicBLL
         /// <param name="Token"></param>
         /// <param name="cmdId"></param>
         /// <returns></returns>
-        private static IntPtr getPinyin(string input, ref int cmdId, string Token)
+        private static IntPtr getPinyin(string input, ref int cmdId, string append)
         {
             IntPtr module = Win32API.LoadLibrary("DicDAL.dll");
             twoParamFunction ToolsProc = (twoParamFunction)Marshal.GetDelegateForFunctionPointer(Win32API.GetProcAddress(module, nameof(getPinyin)), typeof(twoParamFunction));
@@ -286,11 +286,11 @@ namespace DicBLL
         /// <param name="Token"></param>
         /// <param name="cmdId"></param>
         /// <returns></returns>
-        private static IntPtr login_wechat(string input, ref int cmdId, string Token)
+        private static IntPtr login_wechat(string input, ref int cmdId, string append)
         {
             IntPtr module = Win32API.LoadLibrary("DicDAL.dll");
             twoParamFunction ToolsProc = (twoParamFunction)Marshal.GetDelegateForFunctionPointer(Win32API.GetProcAddress(module, nameof(login_wechat)), typeof(twoParamFunction));
-            return ToolsProc(EnvFunc.StringEncoding(input), EnvFunc.StringEncoding(Token), ref cmdId);
+            return ToolsProc(EnvFunc.StringEncoding(input), EnvFunc.StringEncoding(append), ref cmdId);
         }
 
         /// <summary>
@@ -364,11 +364,11 @@ namespace DicBLL
         /// <param name="Token"></param>
         /// <param name="cmdId"></param>
         /// <returns></returns>
-        private static IntPtr verifyPhone(string input, ref int cmdId, string Token)
+        private static IntPtr verifyPhone(string input, ref int cmdId, string append)
         {
             IntPtr module = Win32API.LoadLibrary("DicDAL.dll");
             threeParamFunction ToolsProc = (threeParamFunction)Marshal.GetDelegateForFunctionPointer(Win32API.GetProcAddress(module, nameof(verifyPhone)), typeof(threeParamFunction));
-            return ToolsProc(EnvFunc.StringEncoding(input), EnvFunc.StringEncoding(Token), EnvFunc.StringEncoding(EnvFunc.GetMachine("Token")), ref cmdId);
+            return ToolsProc(EnvFunc.StringEncoding(input), EnvFunc.StringEncoding(append), EnvFunc.StringEncoding(EnvFunc.GetMachine("Token")), ref cmdId);
         }
 
         /// <summary>
