@@ -15,7 +15,7 @@ using QuanoTix;
 /// </summary>
 public partial class AddWordWindow : Window
 {
-    private string userId;
+    private string dictionaryFile;
 
     public AddWordWindow()
     {
@@ -23,7 +23,7 @@ public partial class AddWordWindow : Window
 
         if(App.isLoggedIn == true)
         {
-            userId = MyDictionaryLogic.GetDataFile(RegisterTools.Read("id"));
+            dictionaryFile = MyDictionaryLogic.GetDataFile(RegisterTools.Read("id"));
         }
         
     }
@@ -34,7 +34,7 @@ public partial class AddWordWindow : Window
 
         if (App.isLoggedIn == true)
         {
-            this.userId = MyDictionaryLogic.GetDataFile(RegisterTools.Read("id"));
+            this.dictionaryFile = MyDictionaryLogic.GetDataFile(RegisterTools.Read("id"));
         }
 
         if(RegisterTools.Read("language") == "ug")
@@ -66,7 +66,7 @@ public partial class AddWordWindow : Window
 
     private void Delete_Click(object sender, RoutedEventArgs e)
     {
-        MyDictionaryLogic.DeleteRow(userId, wordBox.Text);
+        MyDictionaryLogic.DeleteRow(dictionaryFile, wordBox.Text);
 
         ToolbarWindow.FloatingPanel.AccountPage.LoadEntries();
 
@@ -80,12 +80,12 @@ public partial class AddWordWindow : Window
         {
             if (titleText.Text == "编辑词语" || titleText.Text == "تەھرىرلەش")
             {
-                MyDictionaryLogic.UpdateRow(userId, wordBox.Text, phoneticBox.Text, meaningBox.Text, exampleBox.Text);
+                MyDictionaryLogic.UpdateRow(dictionaryFile, wordBox.Text, phoneticBox.Text, meaningBox.Text, exampleBox.Text);
                 ToolbarWindow.FloatingPanel.AccountPage.LoadEntries();
             }
             else if (titleText.Text == "添加词语" || titleText.Text == "سۆز قوشۇش")
             {
-                if (MyDictionaryLogic.QueryOne(userId, wordBox.Text) != null)
+                if (MyDictionaryLogic.QueryOne(dictionaryFile, wordBox.Text) != null)
                 {
                     if (RegisterTools.Read("language") == "ug")
                     {
@@ -97,7 +97,7 @@ public partial class AddWordWindow : Window
                     }
                     return;
                 }
-                MyDictionaryLogic.InsertRow(userId, wordBox.Text, phoneticBox.Text, meaningBox.Text, exampleBox.Text);
+                MyDictionaryLogic.InsertRow(dictionaryFile, wordBox.Text, phoneticBox.Text, meaningBox.Text, exampleBox.Text);
                 if (ToolbarWindow.FloatingPanel.AccountPage.PagerPanel.Visibility == Visibility.Collapsed)
                 {
                     ToolbarWindow.FloatingPanel.AccountPage.PagerPanel.Visibility = Visibility.Visible;

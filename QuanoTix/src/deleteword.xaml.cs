@@ -12,14 +12,14 @@ public partial class DeleteWordWindow : Window
     private string currentWord;
     private long wordId;
     private string currentKey;
-    private string userId;
+    private string dictionaryFile;
     private UyghurDictionaryControl dictionaryControl;
     public DeleteWordWindow(string word, string key)
     {
         InitializeComponent();
         if (App.isLoggedIn == true)
         {
-            userId = MyDictionaryLogic.GetDataFile(RegisterTools.Read("id"));
+            dictionaryFile = MyDictionaryLogic.GetDataFile(RegisterTools.Read("id"));
         }
         currentKey = key;
         currentWord = word;
@@ -30,7 +30,7 @@ public partial class DeleteWordWindow : Window
         InitializeComponent();
         if (App.isLoggedIn == true)
         {
-            userId = MyDictionaryLogic.GetDataFile(RegisterTools.Read("id"));
+            dictionaryFile = MyDictionaryLogic.GetDataFile(RegisterTools.Read("id"));
         }
         currentKey = key;
         currentWord = word;
@@ -63,7 +63,7 @@ public partial class DeleteWordWindow : Window
         }
         else if (currentKey == "MyDictionary")
         {
-            MyDictionaryLogic.DeleteRow(userId, currentWord);
+            MyDictionaryLogic.DeleteRow(dictionaryFile, currentWord);
             ToolbarWindow.FloatingPanel.AccountPage.LoadEntries();
         }
         Close();

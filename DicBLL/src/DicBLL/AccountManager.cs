@@ -120,8 +120,8 @@ namespace DicBLL
         {
             // The avatar file name is the hashed account id, so each account on the machine gets
             // its own cached image.
-            string converToMd5 = MD5Crypt.MD5Encrypt64(RegisterTools.Read("id"));
-            return AppDomain.CurrentDomain.BaseDirectory + "Data\\Avatar\\" + converToMd5 + ".png";
+            string hashedId = MD5Crypt.MD5Encrypt64(RegisterTools.Read("id"));
+            return AppDomain.CurrentDomain.BaseDirectory + "Data\\Avatar\\" + hashedId + ".png";
         }
 
         public static void SaveAvatar(byte[] avatarStream)

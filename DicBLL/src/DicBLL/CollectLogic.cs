@@ -213,10 +213,10 @@ namespace DicBLL
         }
 
         /// <summary>
-        /// ROWID is a running counter supplied by the caller and advanced once per returned row, so
+        /// num is a running counter supplied by the caller and advanced once per returned row, so
         /// numbering continues across successive calls.
         /// </summary>
-        public static List<CollectDataModel.Data.DataList> SearchByDate(string selectDate, ref int ROWID, string dataFile)
+        public static List<CollectDataModel.Data.DataList> SearchByDate(string selectDate, ref int num, string dataFile)
         {
             List<CollectDataModel.Data.DataList> dataLists = new ();
 
@@ -225,8 +225,8 @@ namespace DicBLL
             SQLiteDataReader reader = sql.ExecuteQueryTable(commandText);
             while (reader.Read())
             {
-                dataLists.Add(new CollectDataModel.Data.DataList(reader.GetString(reader.GetOrdinal("chinese")), reader.GetString(reader.GetOrdinal("uyghur")), reader.GetString(reader.GetOrdinal("pinyin")), reader.GetString(reader.GetOrdinal("updated_at")), ROWID));
-                ROWID++;
+                dataLists.Add(new CollectDataModel.Data.DataList(reader.GetString(reader.GetOrdinal("chinese")), reader.GetString(reader.GetOrdinal("uyghur")), reader.GetString(reader.GetOrdinal("pinyin")), reader.GetString(reader.GetOrdinal("updated_at")), num));
+                num++;
             }
             sql.Util_Close();
             return dataLists;
@@ -288,13 +288,13 @@ namespace DicBLL
         }
 
         /// <summary>
-        /// Each login gets its own database file, named by the hash of loger.
+        /// Each login gets its own database file, named by the hash of userId.
         /// </summary>
-        public static string GetDataFile(string loger)
+        public static string GetDataFile(string userId)
         {
             string dataFile = AppDomain.CurrentDomain.BaseDirectory + "Data\\";
-            string converToMd5 = MD5Crypt.MD5Encrypt64(loger);
-            dataFile += converToMd5 + ".db";
+            string hashedId = MD5Crypt.MD5Encrypt64(userId);
+            dataFile += hashedId + ".db";
             return dataFile;
         }
     }

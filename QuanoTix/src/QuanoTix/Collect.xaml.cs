@@ -18,15 +18,15 @@ namespace QuanoTix
     {
         List<DicModels.CollectDataModel.Data.DataList> dataLists = new List<DicModels.CollectDataModel.Data.DataList>();
         int page, totalPage;
-        string collectData;
+        string dataFile;
         public CollectPage()
         {
             InitializeComponent();
             if (App.isLoggedIn)
             {
                 // LoadData computes it again and makes the table too, so a later sign-in gets its table.
-                collectData = CollectLogic.GetDataFile(RegisterTools.Read("id"));
-                CollectLogic.CreateDataTable(collectData);
+                dataFile = CollectLogic.GetDataFile(RegisterTools.Read("id"));
+                CollectLogic.CreateDataTable(dataFile);
             }
 
             LoadData();
@@ -35,7 +35,7 @@ namespace QuanoTix
 
         public void LoadData()
         {
-            collectData = CollectLogic.GetDataFile(RegisterTools.Read("id"));
+            dataFile = CollectLogic.GetDataFile(RegisterTools.Read("id"));
 
             if (!App.isLoggedIn)
             {
@@ -46,11 +46,11 @@ namespace QuanoTix
             }
             else
             {
-                CollectLogic.CreateDataTable(collectData);
-                List<string> wordIds = CollectLogic.GetDateList(collectData);
+                CollectLogic.CreateDataTable(dataFile);
+                List<string> dates = CollectLogic.GetDateList(dataFile);
                 // An empty list is treated like being signed out: the placeholder panel shows and
                 // the items are left as they were.
-                if (wordIds.Count == 0)
+                if (dates.Count == 0)
                 {
                     EmptyPanel.Visibility = Visibility.Collapsed;
                     LoginPanel.Visibility = Visibility.Visible;
@@ -62,13 +62,13 @@ namespace QuanoTix
                 EmptyPanel.Visibility = Visibility.Visible;
                 LoginPanel.Visibility = Visibility.Collapsed;
                 int count = 1;
-                for (int i = 0; i < wordIds.Count; i++)
+                for (int i = 0; i < dates.Count; i++)
                 {
                     CollectListControl collectTeam = new CollectListControl();
-                    collectTeam.collectList.Tag = wordIds[i];
+                    collectTeam.collectList.Tag = dates[i];
                     // count is passed by ref and advanced by each entry's list, so numbering
                     // continues across groups.
-                    collectTeam.collectList.ItemsSource = CollectLogic.SearchByDate(wordIds[i], ref count, collectData);
+                    collectTeam.collectList.ItemsSource = CollectLogic.SearchByDate(dates[i], ref count, dataFile);
                     ItemsPanel.Children.Add(collectTeam);
                 }
                 // count starts at 1, so the total saved words is count minus one; with two words
